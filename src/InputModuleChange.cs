@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Empty component.
+/// </summary>
+public class InputModuleChange: MonoBehaviour
+{
+ private void Awake()
+        {
+        }
+}

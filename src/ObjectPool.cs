@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Một class dùng để điều khiển việc nhặt vật phẩm
+/// </summary>
+public class ObjectPool : MonoBehaviour
+{
+    PooledObject prefab;
+    List<PooledObject> availableObjects = new List<PooledObject>();
+
+    /// <summary>
+    /// One pool per prefab, named after it. An existing pool is looked up by name only in the
+    /// editor. In a build every call makes a new pool, so callers should keep the returned one.
+    /// </summary>
+    public static ObjectPool GetPool(PooledObject prefab)
+    {
+        GameObject obj;
+        ObjectPool pool;
+        if (Application.isEditor)
+        {
+            obj = GameObject.Find(prefab.name + " Pool");
+            if (obj)
+            {
+                pool = obj.GetComponent<ObjectPool>();
+                if (pool)
+                {
+                    return pool;
+                }
+            }
+        }
+
+        obj = new GameObject(prefab.name + " Pool");
+        // The pool and the instances parented under it survive scene loads.
+        DontDestroyOnLoad(obj);
+        pool = obj.AddComponent<ObjectPool>();
+        pool.prefab = prefab;
+        return pool;
+    }
+
+    public PooledObject GetObject()
+    {
+        PooledObject obj;
+        int lastAvailableIndex = availableObjects.Count - 1;
+        // Reuses the most recently returned object first.
+        if (lastAvailableIndex >= 0)
+        {
+            obj = availableObjects[lastAvailableIndex];
+            availableObjects.RemoveAt(lastAvailableIndex);
+            obj.gameObject.SetActive(true);
+        }
+        else
+        {
+            obj = Instantiate(prefab);
+            obj.transform.SetParent(transform, false);
+            obj.Pool = this;
+        }
+        return obj;
+    }
+
+    /// <summary>
+    /// There is no duplicate check, so returning the same object twice lets GetObject hand it out
+    /// twice.
+    /// </summary>
+    public void AddObject(PooledObject obj)
+    {
+        obj.gameObject.SetActive(false);
+        availableObjects.Add(obj);
+    }
+}
