@@ -3,7 +3,8 @@ using UnityEngine;
 public enum TypeActiveShot
 {
     NormalShot,
-    RandomShot
+    RandomShot,
+    Hand
 }
 public class GunPlayer : SkillController
 {

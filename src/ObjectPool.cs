@@ -6,14 +6,14 @@ using UnityEngine;
 /// </summary>
 public class ObjectPool : MonoBehaviour
 {
-    PooledObject prefab;
-    List<PooledObject> availableObjects = new List<PooledObject>();
+    PoolIdentify prefab;
+    List<PoolIdentify> availableObjects = new List<PoolIdentify>();
 
     /// <summary>
     /// One pool per prefab, named after it. An existing pool is looked up by name only in the
     /// editor. In a build every call makes a new pool, so callers should keep the returned one.
     /// </summary>
-    public static ObjectPool GetPool(PooledObject prefab)
+    public static ObjectPool GetPool(PoolIdentify prefab)
     {
         GameObject obj;
         ObjectPool pool;
@@ -38,9 +38,9 @@ public class ObjectPool : MonoBehaviour
         return pool;
     }
 
-    public PooledObject GetObject()
+    public PoolIdentify GetObject()
     {
-        PooledObject obj;
+        PoolIdentify obj;
         int lastAvailableIndex = availableObjects.Count - 1;
         // Reuses the most recently returned object first.
         if (lastAvailableIndex >= 0)
@@ -53,7 +53,7 @@ public class ObjectPool : MonoBehaviour
         {
             obj = Instantiate(prefab);
             obj.transform.SetParent(transform, false);
-            obj.Pool = this;
+            obj.pool = this;
         }
         return obj;
     }
@@ -62,7 +62,7 @@ public class ObjectPool : MonoBehaviour
     /// There is no duplicate check, so returning the same object twice lets GetObject hand it out
     /// twice.
     /// </summary>
-    public void AddObject(PooledObject obj)
+    public void AddObject(PoolIdentify obj)
     {
         obj.gameObject.SetActive(false);
         availableObjects.Add(obj);

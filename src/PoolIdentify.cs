@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class PoolIdentify : MonoBehaviour
 {
-    public Pool pool;
+    public ObjectPool pool;
 }

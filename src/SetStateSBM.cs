@@ -13,7 +13,7 @@ public class SetStateSBM : StateMachineBehaviour
     public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         base.OnStateEnter(animator, stateInfo, layerIndex);
-        if (animParam == AnimatorParams.AnimaParam.Selection)
+        if (animParam == AnimatorParams.AnimaParam.Random)
         {
             // Random.Range with ints leaves out the maximum, hence the +1. With 3 it picks 1, 2 or
             // 3.
@@ -22,7 +22,7 @@ public class SetStateSBM : StateMachineBehaviour
         }
         else
         {
-            // Every state that isn't Selection passes the weapon index set from outside.
+            // Every state that isn't Random passes the weapon index set from outside.
             AnimatorParams.SetTriggetStateTransition(animator, animParam, weaponSelectIndex);
         }
     }

@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Linq;
-using UnityEngine.SocialPlatforms.Impl;
 
 /// <summary>
 /// Spawns enemies in turns. Each turn queues a batch and spawns it one by one. The stage ends once

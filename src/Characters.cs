@@ -1,0 +1,9 @@
+/// <summary>
+/// Each playable value names its prefab under Resources/Characters.
+/// </summary>
+public enum Characters
+{
+    None,
+    Soldier,
+    Ranger
+}

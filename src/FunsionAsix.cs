@@ -1,0 +1,2 @@
+public delegate void FunsionAsix();
+public delegate void OnButtonHandleEvent();

@@ -1,0 +1,9 @@
+public enum GAME_STATE
+{
+    NONE,
+    LOADING,
+    HOME,
+    GAMESTART,
+    VICTORY,
+    GAMEOVER
+}

@@ -1,0 +1,6 @@
+public enum HandleButon
+{
+    Jump,
+    Shot,
+    Grenade
+}

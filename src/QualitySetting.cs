@@ -1,0 +1,8 @@
+/// <summary>
+/// Each value names the Resources folder that holds the sprites of that quality.
+/// </summary>
+public enum QualitySetting
+{
+    Low,
+    High
+}
