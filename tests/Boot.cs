@@ -18,12 +18,27 @@ public static class Boot
         return GameScene.Build();
     }
 
+    /// <summary>
+    /// Home, Play, the first character, the map, mission 1, until its gameplay UI shows.
+    /// </summary>
+    public static GameScene StartMission(bool keepSave = false)
+    {
+        GameScene scene = Start(keepSave);
+        Assert.True(RunUntil(() => StateManager.Instance.gameState == GAME_STATE.HOME));
+        scene.ui.PlayButton();
+        scene.ui.SelectCharacter(1);
+        scene.ShowMap();
+        scene.levels[0].OnPointerClick(null);
+        Assert.True(RunUntil(() => scene.ui.UIGamePlay.activeSelf));
+        return scene;
+    }
+
     public static bool RunUntil(Func<bool> done, float seconds = 10f)
     {
         for (float t = 0f; t < seconds; t += Frame)
         {
             if (done()) return true;
-            Host.Step(Frame);
+            GameScene.Current.Step(Frame);
         }
         return done();
     }

@@ -23,6 +23,13 @@ public class GameScene
     public JoyStickManager joystick;
     public ButtonHandleEvent jumpButton, shotButton, grenadeButton;
     public MissionActivator mission;
+    public UIComboRecord combo;
+    public Transform background;
+
+    /// <summary>
+    /// The scene built last.
+    /// </summary>
+    public static GameScene Current { get; private set; }
 
     /// <summary>
     /// Builds the main scene. Each root is built inactive and woken once its fields are set, in
@@ -32,6 +39,7 @@ public class GameScene
     public static GameScene Build()
     {
         GameScene scene = new GameScene();
+        Current = scene;
         RegisterResources();
         scene.BuildCamera();
         scene.BuildAudio();
@@ -111,6 +119,17 @@ public class GameScene
         wallVictory.AddComponent<FinishMissionDetect>();
         cameraMove.wallVictory = wallVictory;
         root.SetActive(true);
+
+        // The parallax background, kept with the camera.
+        GameObject back = Root("Background");
+        back.AddComponent<BackgroundRegistMainCamera>();
+        ParrallaxController parrallax = back.AddComponent<ParrallaxController>();
+        parrallax.speedScale = 0.5f;
+        parrallax.selfSpeed = 0f;
+        for (int i = 0; i < 3; i++)
+            Node("Tile" + i, back.transform).AddComponent<SpriteRenderer>().sprite = new Sprite("City", new Vector2(4f, 3f));
+        background = back.transform.GetChild(0);
+        back.SetActive(true);
     }
 
     void BuildAudio()
@@ -207,7 +226,8 @@ public class GameScene
 
         GameObject combo = Node("Combo", gamePlay.transform);
         combo.AddComponent<Animator>();
-        combo.AddComponent<UIComboRecord>().textCombo = Label("ComboText", combo.transform);
+        this.combo = combo.AddComponent<UIComboRecord>();
+        this.combo.textCombo = Label("ComboText", combo.transform);
 
         // The controls: the joystick on the left and the three buttons.
         GameObject stick = Node("JoyStick", c);
@@ -298,11 +318,357 @@ public class GameScene
         return button;
     }
 
-    static void RegisterResources()
+    #region Prefabs
+    static LayerMask Mask(params int[] layers)
     {
+        int mask = 0;
+        foreach (int layer in layers) mask |= 1 << layer;
+        return mask;
     }
 
+    /// <summary>
+    /// Registers what the scripts load from Resources: the characters, the enemies, obstacles and
+    /// houses a mission's data names.
+    /// </summary>
+    static void RegisterResources()
+    {
+        foreach (Characters character in new[] { Characters.Soldier, Characters.Ranger })
+            Resources.Register("Characters/" + character, BuildCharacter(character.ToString()));
+        Resources.Register("Prefabs/Enemys/Rifleman", BuildEnemy("Rifleman", EVENT_TYPE.ENEMY_DEAD));
+        Resources.Register("Prefabs/Obstacles/Barrel", BuildBarrel());
+        GameObject house = new GameObject("House");
+        Node("Sprite", house.transform).AddComponent<SpriteRenderer>().sprite = Blank("House");
+        Resources.Register("Prefabs/Houses/" + Map.City + "/House", house);
+    }
+
+    public static GameObject Prefab(string name)
+    {
+        return Host.MakePrefab(new GameObject(name));
+    }
+
+    public static GameObject Effect(string name)
+    {
+        GameObject fx = Prefab(name);
+        fx.AddComponent<ParticleSystem>();
+        fx.AddComponent<FX_AutoDeactive>();
+        return fx;
+    }
+
+    static BulletGun Bullet(string name, LayerMask damage, LayerMask deactive)
+    {
+        GameObject bullet = Prefab(name);
+        bullet.AddComponent<SpriteRenderer>().sprite = Blank(name);
+        BulletGun gun = bullet.AddComponent<BulletGun>();
+        gun.speed = 25f;
+        gun.damage = 1;
+        gun.bulletWidth = 0.3f;
+        gun.layerDamage = damage;
+        gun.layerDeactive = deactive;
+        gun.fx_Hit = Effect("FxHit");
+        return gun;
+    }
+
+    static GunUpgradeSetting GunSetting(Weapon weapon, Bullet bullet)
+    {
+        GunUpgradeSetting setting = ScriptableObject.CreateInstance<GunUpgradeSetting>();
+        setting.name = weapon.ToString();
+        setting.weapon = weapon;
+        setting.price = 100;
+        setting.arrayGunConfigs = new GunConfig[3];
+        for (int i = 0; i < setting.arrayGunConfigs.Length; i++)
+        {
+            setting.arrayGunConfigs[i] = new GunConfig
+            {
+                // 0 bullets means unlimited, as OnAfterDeserialize reads it.
+                totalAmountBullet = weapon == Weapon.Pistol ? 0 : 30 + 10 * i,
+                numberSpawn = weapon == Weapon.ShotGun ? 3 : 1,
+                fireRate = 0.3f - 0.05f * i,
+                bullet = bullet,
+                priceUpgrade = 200 * (i + 1),
+                spriteGun = Blank(weapon + "Level" + (i + 1)),
+                typeActive = TypeActiveShot.NormalShot
+            };
+        }
+        setting.OnAfterDeserialize();
+        return setting;
+    }
+
+    static Transform SpawnPoint(Transform parent, int points)
+    {
+        Transform spawn = Node("SpawnPoint", parent, false).transform;
+        spawn.localPosition = new Vector3(0.8f, 0.3f, 0f);
+        for (int i = 0; i < points; i++)
+            Node("Point" + i, spawn).transform.localEulerAngles = new Vector3(0f, 0f, (i - 1) * 10f);
+        return spawn;
+    }
+
+    /// <summary>
+    /// The player: physics on a 1x2 box, a gun per Weapon named after it, and the grenade.
+    /// </summary>
+    static GameObject BuildCharacter(string name)
+    {
+        GameObject root = Prefab(name);
+        root.tag = TagManagers.PlayerTag;
+        Box(root, new Vector2(1f, 2f), LayerPlayer);
+        Animator anim = root.AddComponent<Animator>();
+        anim.AddBehaviour(ScriptableObject.CreateInstance<SMBDelegateEvent>());
+        CharacterPhysicsController physics = root.AddComponent<CharacterPhysicsController>();
+        physics.PlatformMaskUp = 0;
+        physics.PlatformMaskDown = Mask(LayerPlatform, LayerGround, 13);
+        physics.PlatformMaskHorizontal = Mask(LayerGround, 13, LayerWallCamera);
+        physics.PlatformMaskDownJump = Mask(LayerGround, 13);
+        physics.DefaultParameters = new ControllerParameters2D();
+        CharacterWeaponController weapons = root.AddComponent<CharacterWeaponController>();
+        weapons.fx_ChangeWeapon = Node("FxChangeWeapon", root.transform, false);
+        HealthController health = root.AddComponent<HealthController>();
+        health.MaxHealth = 10;
+        health.typePostcastEvent = EVENT_TYPE.PLAYER_DEAD;
+        root.AddComponent<CharacterController>();
+
+        BulletGun bullet = Bullet("BulletPlayer", Mask(LayerEnemy, LayerObstacle), Mask(LayerGround, LayerEnemy, LayerObstacle));
+        foreach (Weapon weapon in new[] { Weapon.Pistol, Weapon.AK, Weapon.AKS, Weapon.ShotGun, Weapon.Mortal })
+        {
+            GameObject gunObject = Node(weapon.ToString(), root.transform, false);
+            gunObject.AddComponent<SpriteRenderer>();
+            GunPlayer gun = gunObject.AddComponent<GunPlayer>();
+            gun.gunSetting = GunSetting(weapon, bullet);
+            gun.spawmPoint = SpawnPoint(gunObject.transform, weapon == Weapon.ShotGun ? 3 : 0);
+            gun.fx_shot = Node("FxShot", gunObject.transform).AddComponent<ParticleSystem>();
+            gun.fx_bulletFall = Effect("FxShell");
+        }
+
+        GameObject grenadeObject = Node(Weapon.Grenade.ToString(), root.transform);
+        SkillController grenade = grenadeObject.AddComponent<SkillController>();
+        grenade.maxAmountAmmo = 3;
+        grenade.colDowm = 0.5f;
+        grenade.callAnimationShot = false;
+        grenade.spawmPoint = SpawnPoint(grenadeObject.transform, 0);
+        grenade.spawmPoint.localEulerAngles = new Vector3(0f, 0f, 45f);
+        GameObject boom = Prefab("Grenade");
+        BoomSkill boomSkill = boom.AddComponent<BoomSkill>();
+        boomSkill.speed = 10f;
+        boomSkill.gravity = -20f;
+        boomSkill.damage = 3;
+        boomSkill.layerDamage = Mask(LayerEnemy, LayerObstacle);
+        boomSkill.layerDeactive = Mask(LayerGround, LayerEnemy, LayerObstacle);
+        boomSkill.explosionDamage = BuildExplosion(Mask(LayerEnemy, LayerObstacle));
+        grenade.skill = boomSkill;
+        return root;
+    }
+
+    public static Explosion BuildExplosion(LayerMask layers)
+    {
+        GameObject root = Prefab("Explosion");
+        Box(root, new Vector2(3f, 3f), 0);
+        Explosion explosion = root.AddComponent<Explosion>();
+        explosion.fx = Effect("FxExplosion");
+        explosion.layerInteract = layers;
+        return explosion;
+    }
+
+    /// <summary>
+    /// An enemy rifleman: its gun under gunSlot/Gun, an arm with the IK, and its death posted as
+    /// the given event.
+    /// </summary>
+    public static GameObject BuildEnemy(string name, EVENT_TYPE postDead)
+    {
+        GameObject root = Prefab(name);
+        root.tag = TagManagers.EnemyTag;
+        Box(root, new Vector2(1f, 2f), LayerEnemy);
+        Animator anim = root.AddComponent<Animator>();
+        SetStateSBM select = ScriptableObject.CreateInstance<SetStateSBM>();
+        select.animParam = AnimatorParams.AnimaParam.SelectWeapon;
+        anim.AddBehaviour(select);
+        HealthController health = root.AddComponent<HealthController>();
+        health.MaxHealth = 3;
+        health.typePostcastEvent = postDead;
+        Transform slot = Node(Weapon.AK.ToString(), Node(TypeWeapon.Gun.ToString(), Node(InventoryManager.const_slotWeapon, root.transform).transform).transform).transform;
+        SkillController gun = slot.gameObject.AddComponent<SkillController>();
+        gun.colDowm = 1.2f;
+        gun.spawmPoint = SpawnPoint(slot, 0);
+        gun.spawmPoint.gameObject.SetActive(true);
+        gun.skill = Bullet("BulletEnemy", Mask(LayerPlayer), Mask(LayerPlayer, LayerGround));
+        InventoryManager inventory = root.AddComponent<InventoryManager>();
+        inventory.currentTypeWeapon = TypeWeapon.Gun;
+        GameObject arm = Node("Arm", root.transform);
+        EnemyGun enemy = root.AddComponent<EnemyGun>();
+        enemy.distanceAttack = 64f;
+        enemy.ikRoate = arm.transform;
+        enemy.listIk = new[] { arm.AddComponent<SimpleCCD>() };
+        return root;
+    }
+
+    static GameObject BuildBarrel()
+    {
+        GameObject root = Prefab("Barrel");
+        Box(root, new Vector2(1f, 1f), LayerObstacle);
+        root.AddComponent<HealthController>().MaxHealth = 2;
+        GroupObstacles barrel = root.AddComponent<GroupObstacles>();
+        barrel.spriteContainer = Node("Sprites", root.transform);
+        Node("Body", barrel.spriteContainer.transform).AddComponent<SpriteRenderer>().sprite = Blank("Barrel");
+        barrel.animationHit = new AnimationClip("BarrelHit");
+        barrel.fx_Explosion = Effect("FxBarrel");
+        return root;
+    }
+    #endregion
+
+    #region Mission
+    /// <summary>
+    /// Builds a mission scene when the game loads it: the ground, one enemy stage and the
+    /// MissionActivator, which reads the mission's data and spawns the rest.
+    /// </summary>
     void OnSceneLoaded(UnityEngine.SceneManagement.Scene loaded, LoadSceneMode mode)
     {
+        if (!loaded.name.StartsWith("Mission")) return;
+        GameObject ground = new GameObject("Ground");
+        ground.tag = TagManagers.GroundTag;
+        Box(ground, new Vector2(400f, 1f), LayerGround);
+        ground.transform.position = new Vector3(150f, -1.5f, 0f);
+
+        GameObject stage = Root("Stage");
+        stage.transform.position = new Vector3(40f, 0f, 0f);
+        StageEnemy stageEnemy = stage.AddComponent<StageEnemy>();
+        stageEnemy.posSpawnContainer = Node("SpawnPoints", stage.transform).transform;
+        Node("Left", stageEnemy.posSpawnContainer).transform.localPosition = new Vector3(-5f, 0f, 0f);
+        Node("Right", stageEnemy.posSpawnContainer).transform.localPosition = new Vector3(5f, 0f, 0f);
+        stageEnemy.listEnemyPropertys = new List<EnemyProperty> { new EnemyProperty { prefabEnemy = BuildEnemy("RiflemanBase", EVENT_TYPE.ENEMY_BASE_DEAD) } };
+        stageEnemy.numberTurn = 2;
+        stageEnemy.numberEnemyIntial = 2;
+        stageEnemy.numberEnemyIncrease = 1;
+        stage.SetActive(true);
+
+        GameObject activator = Root("MissionActivator");
+        mission = activator.AddComponent<MissionActivator>();
+        mission.currentMap = Map.City;
+        activator.SetActive(true);
     }
+    #endregion
+
+    class Listener : IListener
+    {
+        public System.Action heard;
+        public void OnEvent(EVENT_TYPE Event_Type, Component Sender, object Param = null) { heard(); }
+    }
+
+    /// <summary>
+    /// Runs heard each time the game posts the event.
+    /// </summary>
+    public static void Listen(EVENT_TYPE type, System.Action heard)
+    {
+        EventGame.Instance.AddListener(type, new Listener { heard = heard });
+    }
+
+    #region Engine's part
+    /// <summary>
+    /// One frame as the engine would run it: trigger contacts, the player's animation events,
+    /// then the scripts.
+    /// </summary>
+    public void Step(float deltaTime)
+    {
+        SendTriggers();
+        PlayAnimationEvents();
+        Host.Step(deltaTime);
+    }
+
+    public void Run(float seconds, float deltaTime = 1f / 60f)
+    {
+        for (float t = 0f; t < seconds; t += deltaTime) Step(deltaTime);
+    }
+
+    /// <summary>
+    /// While IsShot holds, the shot clip's event fires the gun (its cooldown sets the rate); a
+    /// Throw trigger enters the throw state, whose behaviour throws the grenade.
+    /// </summary>
+    void PlayAnimationEvents()
+    {
+        foreach (CharacterWeaponController weapons in Object.FindObjectsOfType<CharacterWeaponController>())
+        {
+            Animator anim = weapons.GetComponent<Animator>();
+            if (anim.GetBool(HashIDs.Instance.ShotBool)) weapons.AttackMainWeapon();
+            if (anim.GetTrigger(HashIDs.Instance.ThrowTrigger))
+            {
+                anim.ResetTrigger(HashIDs.Instance.ThrowTrigger);
+                anim.GetBehaviour<SMBDelegateEvent>().OnStateEnter(anim, new AnimatorStateInfo(), 0);
+            }
+        }
+    }
+
+    readonly HashSet<(BoxCollider2D, BoxCollider2D)> touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
+
+    /// <summary>
+    /// Sends OnTriggerEnter2D to both sides when two boxes start to overlap and one of them has a
+    /// script that receives it.
+    /// </summary>
+    void SendTriggers()
+    {
+        BoxCollider2D[] boxes = Object.FindObjectsOfType<BoxCollider2D>();
+        HashSet<(BoxCollider2D, BoxCollider2D)> now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
+        for (int i = 0; i < boxes.Length; i++)
+        {
+            for (int j = i + 1; j < boxes.Length; j++)
+            {
+                BoxCollider2D a = boxes[i], b = boxes[j];
+                if (!a.enabled || !b.enabled || a.transform.root == b.transform.root || !Overlap(a, b)) continue;
+                bool receiveA = ReceivesTrigger(a.gameObject), receiveB = ReceivesTrigger(b.gameObject);
+                if (!receiveA && !receiveB) continue;
+                now.Add((a, b));
+                if (touching.Contains((a, b))) continue;
+                if (receiveA) a.gameObject.SendMessage("OnTriggerEnter2D", b);
+                if (receiveB && b) b.gameObject.SendMessage("OnTriggerEnter2D", a);
+            }
+        }
+        touching.Clear();
+        touching.UnionWith(now);
+    }
+
+    static bool Overlap(BoxCollider2D a, BoxCollider2D b)
+    {
+        Vector3 sa = a.transform.lossyScale, sb = b.transform.lossyScale;
+        Vector3 ca = a.transform.position + new Vector3(a.offset.x * sa.x, a.offset.y * sa.y);
+        Vector3 cb = b.transform.position + new Vector3(b.offset.x * sb.x, b.offset.y * sb.y);
+        return Mathf.Abs(ca.x - cb.x) * 2f < Mathf.Abs(a.size.x * sa.x) + Mathf.Abs(b.size.x * sb.x)
+            && Mathf.Abs(ca.y - cb.y) * 2f < Mathf.Abs(a.size.y * sa.y) + Mathf.Abs(b.size.y * sb.y);
+    }
+
+    static readonly Dictionary<System.Type, bool> receivers = new Dictionary<System.Type, bool>();
+
+    static bool ReceivesTrigger(GameObject go)
+    {
+        foreach (MonoBehaviour behaviour in go.GetComponents<MonoBehaviour>())
+        {
+            System.Type type = behaviour.GetType();
+            if (!receivers.TryGetValue(type, out bool receives))
+            {
+                receives = type.GetMethod("OnTriggerEnter2D", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null;
+                receivers[type] = receives;
+            }
+            if (receives) return true;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// What the UI animator's "selectMap" clip shows: the mission map.
+    /// </summary>
+    public void ShowMap()
+    {
+        map.SetActive(true);
+    }
+
+    /// <summary>
+    /// A finger on the joystick, offset in world units from its centre, as a touch in screen
+    /// pixels; null lifts it.
+    /// </summary>
+    public void HoldJoystick(Vector2? offset, TouchPhase phase = TouchPhase.Moved)
+    {
+        if (offset == null)
+        {
+            Input.SetTouches();
+            return;
+        }
+        Vector3 world = joystick.transform.position + (Vector3)offset.Value - camera.transform.position;
+        float pixels = Screen.height / 2f / camera.orthographicSize;
+        Input.SetTouches(new Touch { position = new Vector2(Screen.width / 2f + world.x * pixels, Screen.height / 2f + world.y * pixels), phase = phase });
+    }
+    #endregion
 }

@@ -84,6 +84,13 @@ namespace UnityEngine
             return null;
         }
 
+        public T[] GetComponents<T>()
+        {
+            var list = new List<T>();
+            foreach (var c in components) if (c is T t && !c.destroyed) list.Add(t);
+            return list.ToArray();
+        }
+
         public T GetComponentInParent<T>()
         {
             for (var t = transformRef; t != null; t = t.parentRef)
