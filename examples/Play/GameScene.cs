@@ -272,6 +272,7 @@ public class GameScene
         shopController.uiCoinShop = coinPanel;
         shopController.uiShopUpgrade = Node("ShopUpgrade", shop.transform, false);
         shopController.uiShopGamePlay = Node("ShopGamePlay", shop.transform, false);
+        BuildShopRows(shopController);
 
         // The mission map: one LevelSaga button per mission, named by its number.
         map = Node("Map", c);
@@ -309,6 +310,57 @@ public class GameScene
 
         canvas.SetActive(true);
         return loadingRoot;
+    }
+
+    /// <summary>
+    /// The shops' rows, one per gun the character holds, sharing its gun settings: upgrade rows on
+    /// two tabs (SmartButtons) and the gun shop's buy rows. They wake when their panel first shows.
+    /// </summary>
+    void BuildShopRows(UIShopController shop)
+    {
+        GunPlayer[] guns = ((GameObject)Resources.Load("Characters/" + Characters.Soldier)).GetComponentsInChildren<GunPlayer>(true);
+        GameObject star = Prefab("Star");
+        star.AddComponent<Image>();
+        UITableShopUpgrade table = shop.uiShopUpgrade.AddComponent<UITableShopUpgrade>();
+        table.arrayButtonLabels = new SmartButton[2];
+        table.contents = new GameObject[2];
+        for (int i = 0; i < 2; i++)
+        {
+            table.arrayButtonLabels[i] = Node("Tab" + i, shop.uiShopUpgrade.transform).AddComponent<SmartButton>();
+            table.arrayButtonLabels[i].activeSprite = Blank("TabOn");
+            table.arrayButtonLabels[i].deactiveSprite = Blank("TabOff");
+            table.contents[i] = Node("Content" + i, shop.uiShopUpgrade.transform);
+        }
+        for (int i = 0; i < guns.Length; i++)
+        {
+            UpgradeElement upgrade = ShopRow<UpgradeElement>(table.contents[i < 3 ? 0 : 1].transform, guns[i].gunSetting, star);
+            upgrade.starHide = Node("StarsRed", upgrade.transform);
+            upgrade.upgradeSprite = Blank("Upgrade");
+            upgrade.maxSprite = Blank("Max");
+            BuyElement buy = ShopRow<BuyElement>(shop.uiShopGamePlay.transform, guns[i].gunSetting, star);
+            buy.buySprite = Blank("Buy");
+            buy.fillAmmoSprite = Blank("Refill");
+            buy.buySpriteDisable = Blank("Full");
+        }
+    }
+
+    static T ShopRow<T>(Transform parent, GunUpgradeSetting setting, GameObject star) where T : GunShopElement
+    {
+        GameObject row = Node(setting.name, parent);
+        row.AddComponent<Animator>();
+        T element = row.AddComponent<T>();
+        element.gunSetting = setting;
+        element.nameGunText = Label("Name", row.transform);
+        element.imageGun = Node("Gun", row.transform).AddComponent<Image>();
+        element.buttonClick = Node("Button", row.transform).AddComponent<Button>();
+        element.buttonClick.gameObject.AddComponent<Image>();
+        element.priceText = Label("Price", Node("Coin", Node("PriceTag", row.transform).transform).transform);
+        element.starContainer = Node("Stars", row.transform);
+        element.prefabStar = star;
+        element.sprStarActive = Blank("StarOn");
+        element.sprStarDeactive = Blank("StarOff");
+        element.sprStarRed = Blank("StarRed");
+        return element;
     }
 
     static ButtonHandleEvent Button(string name, Transform parent, HandleButon type)
