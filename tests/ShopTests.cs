@@ -72,4 +72,83 @@ public class ShopTests
         Assert.Equal("100", coin.score.GetComponent<Text>().text);
         Assert.Empty(Host.Errors);
     }
+
+    /// <summary>
+    /// A shop truck at the given place: its door's trigger opens the gun shop.
+    /// </summary>
+    static TruckShop Truck(Vector3 at)
+    {
+        GameObject root = new GameObject("TruckShop");
+        root.SetActive(false);
+        root.transform.position = at;
+        TruckShop truck = root.AddComponent<TruckShop>();
+        root.GetComponent<HealthController>().MaxHealth = 5;
+        truck.spriteContainer = Child("Body", root);
+        truck.spriteContainer.AddComponent<SpriteRenderer>();
+        truck.sprTransform = truck.spriteContainer.transform;
+        truck.animationHit = new AnimationClip("TruckHit");
+        truck.animationShopCar = Child("ShopSign", root).AddComponent<Animation>();
+        GameObject door = Child("Door", root);
+        door.AddComponent<BoxCollider2D>().size = new Vector2(2f, 3f);
+        door.AddComponent<ActiveShop>();
+        root.SetActive(true);
+        return truck;
+    }
+
+    static GameObject Child(string name, GameObject parent)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
+    [Fact]
+    public void J22_ShopTruckOpensTheGunShopInAMission()
+    {
+        GameScene scene = Boot.StartMission();
+        GameManager.Instance.TotalCoinUpdate(300);
+        Transform player = GameManager.Instance.playerTranform;
+        CharacterWeaponController weapons = player.GetComponent<CharacterWeaponController>();
+        UIShopController shop = Object.FindObjectOfType<UIShopController>();
+        TruckShop truck = Truck(player.position);
+
+        scene.Step(Boot.Frame);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(shop.uiShopGamePlay.activeSelf);
+        Assert.True(scene.ui.uiCoin.activeSelf);
+        Assert.True(scene.audio.shopAudio.isPlaying);
+        BuyElement pistol = Row<BuyElement>("Pistol"), ak = Row<BuyElement>("AK");
+        Assert.Equal("100", ak.priceText.text);
+        Assert.Equal("Full", pistol.buttonClick.image.sprite.name);
+        Assert.Equal("Buy", ak.buttonClick.image.sprite.name);
+
+        ak.buttonClick.onClick.Invoke();
+        Assert.Equal(200, GameManager.Instance.TotalCoin);
+        Assert.Equal(Weapon.AK, weapons.GetCurrentMainWeapon);
+        Assert.Equal("Full", ak.buttonClick.image.sprite.name);
+        Assert.Equal("Buy", pistol.buttonClick.image.sprite.name);
+        scene.Run(1f);
+        Assert.True(truck.animationShopCar.gameObject.activeSelf);
+
+        shop.ExitShopGamePlay();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(shop.uiShopGamePlay.activeSelf);
+        scene.Run(0.05f);
+        Assert.True(truck.animationShopCar.gameObject.activeSelf);
+        scene.Run(0.1f);
+        Assert.False(truck.animationShopCar.gameObject.activeSelf);
+        Assert.Equal(0, truck.GetComponent<HealthController>().CurrentHealth);
+
+        // A few shots spent: the next truck's shop offers a refill of the held gun.
+        scene.shotButton.OnPointerEnter(null);
+        scene.Run(0.5f);
+        scene.shotButton.OnPointerExit(null);
+        Truck(player.position);
+        scene.Step(Boot.Frame);
+        Assert.Equal("Refill", ak.buttonClick.image.sprite.name);
+        ak.buttonClick.onClick.Invoke();
+        Assert.Equal("Full", ak.buttonClick.image.sprite.name);
+        Assert.Equal(100, GameManager.Instance.TotalCoin);
+        Assert.Empty(Host.Errors);
+    }
 }
