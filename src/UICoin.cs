@@ -22,7 +22,6 @@ public class UICoin : MonoBehaviour
             coinElement.coinShop.price = coins.coinIaps[i].usd;
         }
 
-        EventManager.IapConsumeStartListening(ProcessPurchaseCoin);
         EventManager.IapNoneConsumeStartListening(ProcessRemoveAds);
 
         // Hidden at start, after the packs are filled in.
@@ -49,6 +48,7 @@ public class UICoin : MonoBehaviour
     {
         // Shows the current total again each time the panel opens.
         score.Inital(GameManager.Instance.TotalCoin);
+        EventManager.IapConsumeStartListening(ProcessPurchaseCoin);
     }
 
     public void BuyFail()

@@ -14,6 +14,8 @@ public static class Boot
     public static GameScene Start(bool keepSave = false)
     {
         Host.Reset();
+        // The plugin's bus outlives a scene: drop the last scene's listeners.
+        EventManager.Reset();
         if (!keepSave) PlayerPrefs.DeleteAll();
         return GameScene.Build();
     }

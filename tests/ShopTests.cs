@@ -151,4 +151,41 @@ public class ShopTests
         Assert.Equal(100, GameManager.Instance.TotalCoin);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void J23_CoinPacksPayOnlyWhenAPurchaseCompletes()
+    {
+        GameScene scene = Boot.Start();
+        Assert.True(Boot.RunUntil(() => StateManager.Instance.gameState == GAME_STATE.HOME));
+        PluginPersistent.AdsController ads = PluginPersistent.Instance.Get_AdsController;
+        ads.DisableAds = false;
+        UIShopController shop = Object.FindObjectOfType<UIShopController>();
+        Text total = scene.ui.uiCoin.GetComponent<UICoin>().score.GetComponent<Text>();
+        // Shown, closed, then shown again with the current total.
+        shop.UIShopUpgradeActive();
+        shop.ExitShop();
+        GameManager.Instance.TotalCoinUpdate(50);
+        shop.UIShopUpgradeActive();
+        Assert.Equal("50", total.text);
+        CoinElement[] packs = scene.ui.uiCoin.GetComponentsInChildren<CoinElement>();
+        Assert.Equal(new[] { "+500", "+1200", "+3000" }, packs.Select(p => p.coinText.text));
+        Assert.Equal(new[] { "0.99$", "1.98$", "2.97$" }, packs.Select(p => p.priceText.text));
+
+        // A click only sets the pending coins: billing answers unpaid.
+        packs[1].priceButton.onClick.Invoke();
+        scene.Run(1f);
+        Assert.Equal(50, GameManager.Instance.TotalCoin);
+
+        EventGame.Instance.PostNotification(EVENT_TYPE.BUY_PENDING, shop);
+        Assert.Equal(1250, GameManager.Instance.TotalCoin);
+        Assert.Equal("coin", scene.audio.coinRunAudio.lastOneShot.name);
+        EventManager.ReportPurchase(2, true);
+        Assert.Equal(4250, GameManager.Instance.TotalCoin);
+        scene.Run(1f);
+        Assert.Equal("4250", total.text);
+        Assert.False(ads.DisableAds);
+        EventManager.ReportPurchase(0, false);
+        Assert.True(ads.DisableAds);
+        Assert.Empty(Host.Errors);
+    }
 }
