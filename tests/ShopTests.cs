@@ -188,4 +188,34 @@ public class ShopTests
         Assert.True(ads.DisableAds);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void RewardOfferPaysOnItsButtonAndItsCountdownPaysNothing()
+    {
+        GameScene scene = Boot.StartMission();
+        GameManager.Instance.TotalCoinUpdate(50);
+        int reviveFails = 0;
+        Boot.Listen(EVENT_TYPE.REVIVE_FAIL, e => reviveFails++);
+        scene.cameraMove.ActiveWallVictory();
+        scene.cameraMove.wallVictory.SendMessage("OnTriggerEnter2D", GameManager.Instance.playerTranform.GetComponent<BoxCollider2D>());
+
+        Assert.Equal(GAME_STATE.VICTORY, StateManager.Instance.gameState);
+        Assert.True(scene.ads.UI_Ads.activeSelf);
+        Assert.Equal("GET 100 COIN NOW !", scene.ads.textDecripttion.text);
+        scene.Run(9.5f);
+        Assert.False(scene.ads.UI_Ads.activeSelf);
+        Assert.Equal(50, GameManager.Instance.TotalCoin);
+        Assert.Equal(0, reviveFails);
+
+        // The next offer taken: its coins and their sound.
+        scene.ads.ShowAdsReward();
+        scene.ads.buttonClick.onClick.Invoke();
+        Assert.False(scene.ads.UI_Ads.activeSelf);
+        Assert.Equal(150, GameManager.Instance.TotalCoin);
+        Assert.Equal("coin", scene.audio.coinRunAudio.lastOneShot.name);
+        scene.Run(10f);
+        Assert.Equal(150, GameManager.Instance.TotalCoin);
+        Assert.Equal(0, reviveFails);
+        Assert.Empty(Host.Errors);
+    }
 }
