@@ -218,4 +218,30 @@ public class ShopTests
         Assert.Equal(0, reviveFails);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void J25_QualityChangeSwapsSpritesByName()
+    {
+        GameScene scene = Boot.StartMission();
+        foreach (string name in new[] { "Main Camera_Tile0", "Tile1", "Body", "Main Camera_Avatar" })
+            Resources.Register("High/" + name, new Sprite(name, new Vector2(1f, 1f)));
+        Sprite lowBody = new Sprite("Body", new Vector2(1f, 1f));
+        Resources.Register("Low/Body", lowBody);
+        SpriteRenderer[] tiles = scene.background.parent.GetComponentsInChildren<SpriteRenderer>();
+        SpriteRenderer barrel = Object.FindObjectOfType<GroupObstacles>().spriteContainer.GetComponentInChildren<SpriteRenderer>();
+        // The barrel's root holds one renderer: its prefixed name is not looked up.
+        Resources.Register("High/" + barrel.transform.root.name + "_Body", new Sprite(barrel.transform.root.name + "_Body", new Vector2(1f, 1f)));
+
+        ResourcesChecker.Instance.ChangeQuality(QualitySetting.High);
+
+        // A root with several renderers looks up "<root>_<object>", then the object's own name.
+        Assert.Equal(new[] { "Main Camera_Tile0", "Tile1", "City" }, tiles.Select(t => t.sprite.name));
+        Assert.Equal("Body", barrel.sprite.name);
+        Assert.Equal("Main Camera_Avatar", scene.ui.avatar.sprite.name);
+
+        ResourcesChecker.Instance.ChangeQuality(QualitySetting.Low);
+        Assert.Same(lowBody, barrel.sprite);
+        Assert.Equal("Main Camera_Tile0", tiles[0].sprite.name);
+        Assert.Empty(Host.Errors);
+    }
 }
