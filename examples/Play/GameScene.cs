@@ -335,7 +335,6 @@ public class GameScene
         {
             UpgradeElement upgrade = ShopRow<UpgradeElement>(table.contents[i < 3 ? 0 : 1].transform, guns[i].gunSetting, star);
             upgrade.starHide = Node("StarsRed", upgrade.transform);
-            upgrade.upgradeSprite = Blank("Upgrade");
             upgrade.maxSprite = Blank("Max");
             BuyElement buy = ShopRow<BuyElement>(shop.uiShopGamePlay.transform, guns[i].gunSetting, star);
             buy.buySprite = Blank("Buy");
