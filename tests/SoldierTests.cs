@@ -1,0 +1,209 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class SoldierTests
+{
+    const float Frame = Boot.Frame;
+
+    static T[] Live<T>() where T : Component
+    {
+        return Object.FindObjectsOfType<T>();
+    }
+
+    static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.True((expected - actual).magnitude < 0.01f, "expected " + expected + ", was " + actual);
+    }
+
+    static GameObject Box(Vector3 at, Vector2 size, int layer)
+    {
+        GameObject go = new GameObject("Box");
+        go.AddComponent<BoxCollider2D>().size = size;
+        go.layer = layer;
+        go.transform.position = at;
+        return go;
+    }
+
+    /// <summary>
+    /// An enemy-layer box of the given height standing on the mission's ground, with 5 health.
+    /// </summary>
+    static HealthController Target(float x, float height)
+    {
+        HealthController health = Box(new Vector3(x, height / 2f - 1f, 0f), new Vector2(1f, height), GameScene.LayerEnemy).AddComponent<HealthController>();
+        health.MaxHealth = 5;
+        health.ResetHealth();
+        return health;
+    }
+
+    /// <summary>
+    /// A pickup prefab as a drop holds it: a trigger box, a Rigidbody2D and the item's script.
+    /// </summary>
+    static GameObject Item<T>(System.Action<T> set) where T : Component
+    {
+        GameObject prefab = GameScene.Prefab(typeof(T).Name);
+        prefab.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+        prefab.AddComponent<Rigidbody2D>();
+        set(prefab.AddComponent<T>());
+        return prefab;
+    }
+
+    static GameObject Drop(GameObject prefab, Vector3 at)
+    {
+        return SmartPool.Spawn(prefab, at, Quaternion.identity);
+    }
+
+    static void Release(GameScene scene)
+    {
+        scene.HoldJoystick(new Vector2(0f, 0f), TouchPhase.Ended);
+        scene.Step(Frame);
+        scene.HoldJoystick(null);
+    }
+
+    static void TurnLeft(GameScene scene)
+    {
+        scene.HoldJoystick(new Vector2(-1f, 0f));
+        scene.Step(Frame);
+        Release(scene);
+    }
+
+    static List<string> Record(JoyStickManager stick)
+    {
+        List<string> seen = new List<string>();
+        foreach (EventInfo e in typeof(JoyStickManager).GetEvents())
+            e.AddEventHandler(stick, new JoyStickManager.JoyStickAxis(() => seen.Add(e.Name)));
+        return seen;
+    }
+
+    [Fact]
+    public void J7_JoystickTouchesSetTheKnobAndRaiseTheirSectors()
+    {
+        GameScene scene = Boot.StartMission();
+        JoyStickManager stick = scene.joystick;
+        Transform knob = stick.joyStickUi.control.transform;
+        // A FourAsix copy beside the scene's EightAsix stick gets the same touches.
+        stick.joyTickAsix = JoyStickManager.TypeAsix.FourAsix;
+        JoyStickManager four = Object.Instantiate(stick);
+        four.transform.SetParent(stick.transform.parent, false);
+        four.transform.localPosition = stick.transform.localPosition;
+        List<string> eight = Record(stick), fours = Record(four);
+        scene.Step(Frame);
+        fours.Clear();
+
+        float rim = Mathf.Sqrt(2f);
+        var touches = new (float x, float y, float knobX, float knobY, string eight, string four)[]
+        {
+            (1f, 0f, 1f, 0f, "HorizontalRight RightAxix", "HorizontalRight RightAxix"),
+            (-0.1f, 1f, -0.1f, 1f, "NoneAsixHorizontal UpAsix", "HorizontalLeft UpAsix"),
+            (-0.7f, -0.7f, -0.7f, -0.7f, "HorizontalLeft LeftDownAsix", "HorizontalLeft LeftDownAsix"),
+            (0f, -1f, 0f, -1f, "NoneAsixHorizontal DownAsix", "HorizontalRight DownAsix"),
+            (1.6f, 0f, rim, 0f, "HorizontalRight RightAxix", "HorizontalRight RightAxix"),
+            (2f, 0f, 0f, 0f, "NoneAsix", "NoneAsix"),
+        };
+        foreach (var t in touches)
+        {
+            scene.HoldJoystick(new Vector2(t.x, t.y));
+            scene.Step(Frame);
+            Near(new Vector3(t.knobX, t.knobY, 0f), knob.localPosition);
+            Assert.Equal(t.eight, string.Join(" ", eight));
+            Assert.Equal(t.four, string.Join(" ", fours));
+            eight.Clear();
+            fours.Clear();
+        }
+        // Lifting the finger recentres the knob and raises NoneAsix once.
+        scene.HoldJoystick(new Vector2(0.5f, 0.5f));
+        scene.Step(Frame);
+        eight.Clear();
+        Release(scene);
+        scene.Step(Frame);
+        Near(Vector3.zero, knob.localPosition);
+        Assert.Equal(new[] { "NoneAsix" }, eight);
+
+        // Fixed on the right, the stick takes no touch from the left half.
+        stick.joyStickType = JoyStickManager.TypeJoyStick.FixPositionRight;
+        scene.HoldJoystick(new Vector2(1f, 0f));
+        scene.Step(Frame);
+        Near(Vector3.zero, knob.localPosition);
+        // A touch stick moves its base where the finger lands; the knob follows from there.
+        stick.joyStickType = JoyStickManager.TypeJoyStick.Touch;
+        Vector3 start = stick.transform.position;
+        scene.HoldJoystick(new Vector2(3f, 1f), TouchPhase.Began);
+        scene.Step(Frame);
+        Near(start + new Vector3(3f, 1f, 0f), stick.transform.position);
+        scene.HoldJoystick(new Vector2(0.5f, 0f));
+        scene.Step(Frame);
+        Near(new Vector3(0.5f, 0f, 0f), knob.localPosition);
+        // TouchRight ignores a first touch on the left half.
+        stick.joyStickType = JoyStickManager.TypeJoyStick.TouchRight;
+        start = stick.transform.position;
+        scene.HoldJoystick(new Vector2(-1f, 0f), TouchPhase.Began);
+        scene.Step(Frame);
+        Near(start, stick.transform.position);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J7_JoystickRunsThePlayerWhoJumpsLandsAndDropsThroughPlatforms()
+    {
+        GameScene scene = Boot.StartMission();
+        Transform player = GameManager.Instance.playerTranform;
+        CharacterPhysicsController physics = player.GetComponent<CharacterPhysicsController>();
+        Animator anim = player.GetComponent<Animator>();
+        scene.Run(0.5f);
+        Assert.Equal(CharacterPhysicsController.StateControl.IsGround, physics.state);
+        Near(new Vector3(-6f, 0f, 0f), player.position);
+
+        // Boxes allow no slope: a step lower than the skin is walked up, a wall stops the run.
+        Box(new Vector3(-1f, -0.9f, 0f), new Vector2(2f, 0.2f), GameScene.LayerGround);
+        Box(new Vector3(2.5f, 1f, 0f), new Vector2(1f, 4f), 13);
+        scene.HoldJoystick(new Vector2(1f, 0f));
+        scene.Run(0.5f);
+        Near(new Vector3(-3f, 0f, 0f), player.position);
+        Assert.Equal(0f, player.eulerAngles.y);
+        Assert.True(anim.GetBool(HashIDs.Instance.RunBool));
+        Assert.True(scene.audio.moveAudio.isPlaying);
+        scene.Run(0.3f);
+        Assert.Equal(0.2f, player.position.y, 3);
+        scene.Run(1f);
+        Near(new Vector3(1.5f, 0f, 0f), player.position);
+        // Left it turns around; released it stops.
+        scene.HoldJoystick(new Vector2(-1f, 0f));
+        scene.Step(Frame);
+        Assert.Equal(180f, player.eulerAngles.y);
+        Release(scene);
+        float x = player.position.x;
+        scene.Run(0.3f);
+        Assert.Equal(x, player.position.x);
+        Assert.False(anim.GetBool(HashIDs.Instance.RunBool));
+        Assert.False(scene.audio.moveAudio.isPlaying);
+
+        // A jump up through a thin platform lands on it; a press in the air does nothing.
+        Box(new Vector3(x, 2.7f, 0f), new Vector2(4f, 0.1f), GameScene.LayerPlatform);
+        scene.jumpButton.OnPointerEnter(null);
+        scene.Run(0.2f);
+        Assert.True(anim.GetBool(HashIDs.Instance.JumpBool));
+        float rising = physics.Velocity.y;
+        scene.jumpButton.OnPointerEnter(null);
+        Assert.Equal(rising, physics.Velocity.y);
+        Assert.True(Boot.RunUntil(() => physics.state == CharacterPhysicsController.StateControl.IsPlatform, 2f));
+        scene.Step(Frame);
+        Assert.Equal(3.75f, player.position.y, 3);
+        Assert.False(anim.GetBool(HashIDs.Instance.JumpBool));
+        // Down drops through it to the ground.
+        scene.HoldJoystick(new Vector2(0f, -1f));
+        scene.Step(Frame);
+        Release(scene);
+        scene.Run(1f);
+        Assert.Equal(CharacterPhysicsController.StateControl.IsGround, physics.state);
+        Assert.Equal(0f, player.position.y, 3);
+
+        // The camera's left wall stops the run at the view's edge.
+        scene.HoldJoystick(new Vector2(-1f, 0f));
+        scene.Run(3f);
+        float edge = scene.camera.transform.position.x - scene.camera.orthographicSize * Screen.width / Screen.height;
+        Assert.Equal(edge + 0.5f, player.position.x, 2);
+        Assert.Empty(Host.Errors);
+    }
+}
