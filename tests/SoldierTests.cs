@@ -206,4 +206,110 @@ public class SoldierTests
         Assert.Equal(edge + 0.5f, player.position.x, 2);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void J8_ShotButtonFiresTheGunWhoseBulletsHitOrExpire()
+    {
+        GameScene scene = Boot.StartMission();
+        Transform player = GameManager.Instance.playerTranform;
+        Animator anim = player.GetComponent<Animator>();
+        GunPlayer pistol = player.GetComponentInChildren<GunPlayer>();
+        scene.Run(0.5f);
+        List<float> shots = new List<float>();
+        pistol.AttackComplete += () => shots.Add(Time.time);
+        HealthController target = Target(0f, 2f);
+
+        scene.shotButton.OnPointerEnter(null);
+        Assert.True(anim.GetBool(HashIDs.Instance.ShotBool));
+        scene.Step(Frame);
+        BulletGun bullet = Assert.Single(Live<BulletGun>());
+        Assert.Equal(pistol.spawmPoint.position.y, bullet.transform.position.y, 3);
+        Assert.True(pistol.fx_shot.isPlaying);
+        Assert.Contains(Live<FX_AutoDeactive>(), fx => fx.name == "FxShell(Clone)");
+        Assert.Equal("pistol", scene.audio.gunAudio.lastOneShot.name);
+        // It flies right into the target: health down, hit fx, stopped at the hit point.
+        Assert.True(Boot.RunUntil(() => target.CurrentHealth == 4, 1f));
+        Assert.False(bullet.gameObject.activeSelf);
+        Assert.Equal(-0.5f, bullet.transform.position.x, 3);
+        Assert.Contains(Live<FX_AutoDeactive>(), fx => fx.name == "FxHit(Clone)");
+        // Held, it fires every colDowm; the pistol's ammo is unlimited.
+        scene.Run(1f);
+        scene.shotButton.OnPointerExit(null);
+        Assert.False(anim.GetBool(HashIDs.Instance.ShotBool));
+        Assert.Equal(4, shots.Count);
+        Assert.All(shots.Skip(1).Zip(shots, (b, a) => b - a), gap => Assert.InRange(gap, pistol.colDowm, pistol.colDowm + Frame * 1.5f));
+        Assert.Equal(int.MaxValue - 4, pistol.CurrentNumberBullet);
+        Assert.Equal("~", Object.FindObjectOfType<UIWeaponController>().amountBulletsMWText.text);
+
+        // Facing left with nothing in the way, a bullet despawns after timeAlive.
+        TurnLeft(scene);
+        scene.Run(0.3f);
+        scene.shotButton.OnPointerEnter(null);
+        scene.Step(Frame);
+        scene.shotButton.OnPointerExit(null);
+        bullet = Assert.Single(Live<BulletGun>());
+        scene.Run(0.9f);
+        Assert.True(bullet.gameObject.activeSelf);
+        Assert.True(bullet.transform.position.x < player.position.x - 20f);
+        scene.Run(0.2f);
+        Assert.False(bullet.gameObject.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J8_WeaponPickupSwitchesTheGunUntilItsAmmoOrTheLifeRunsOut()
+    {
+        GameScene scene = Boot.StartMission();
+        Transform player = GameManager.Instance.playerTranform;
+        CharacterWeaponController weapons = player.GetComponent<CharacterWeaponController>();
+        UIWeaponController ui = Object.FindObjectOfType<UIWeaponController>();
+        scene.Run(0.5f);
+        PlayerPrefs.SetInt("ShotGun", 2);
+        GameObject item = Drop(Item<WeaponItems>(w => w.weapon = Weapon.ShotGun), player.position);
+        scene.Step(Frame);
+        Assert.False(item.activeSelf);
+        Assert.Equal(Weapon.ShotGun, weapons.GetCurrentMainWeapon);
+        Assert.Equal("ShotGunLevel2", ui.gunMainWeaponImage.sprite.name);
+        Assert.Equal("60", ui.amountBulletsMWText.text);
+        Assert.True(weapons.fx_ChangeWeapon.activeSelf);
+        Assert.True(scene.audio.switchWeaponAudio.isPlaying);
+        Assert.Equal(2, player.GetComponent<Animator>().GetInteger(HashIDs.Instance.IntegerTypeWeapon));
+
+        // Each shot spends three bullets, one per spawn point child, until the pistol comes back.
+        scene.shotButton.OnPointerEnter(null);
+        scene.Step(Frame);
+        Assert.Equal(3, Live<BulletGun>().Length);
+        Assert.Equal("57", ui.amountBulletsMWText.text);
+        Assert.Equal("shotgun", scene.audio.gunAudio.lastOneShot.name);
+        Assert.True(Boot.RunUntil(() => weapons.GetCurrentMainWeapon == Weapon.Pistol, 10f));
+        Assert.Equal("~", ui.amountBulletsMWText.text);
+        Assert.Equal("PistolLevel1", ui.gunMainWeaponImage.sprite.name);
+        scene.shotButton.OnPointerExit(null);
+
+        // A hand-type gun fires once per press.
+        GunPlayer ak = player.Find(Weapon.AK.ToString()).GetComponent<GunPlayer>();
+        ak.gunSetting.arrayGunConfigs[0].typeActive = TypeActiveShot.Hand;
+        Drop(Item<WeaponItems>(w => w.weapon = Weapon.AK), player.position);
+        scene.Step(Frame);
+        int shots = 0;
+        ak.AttackComplete += () => shots++;
+        scene.shotButton.OnPointerEnter(null);
+        scene.Run(1f);
+        Assert.Equal(1, shots);
+        scene.shotButton.OnPointerExit(null);
+        scene.shotButton.OnPointerEnter(null);
+        scene.Step(Frame);
+        scene.shotButton.OnPointerExit(null);
+        Assert.Equal(2, shots);
+        Assert.Equal("28", ui.amountBulletsMWText.text);
+
+        // Killed with the AK, the player comes back with the pistol.
+        player.GetComponent<HealthController>().CurrentHealth -= 10;
+        Assert.True(Boot.RunUntil(() => !player.gameObject.activeSelf, 3f));
+        Assert.True(Boot.RunUntil(() => player.gameObject.activeSelf, 3f));
+        Assert.Equal(Weapon.Pistol, weapons.GetCurrentMainWeapon);
+        Assert.False(ak.gameObject.activeSelf);
+        Assert.Equal("~", ui.amountBulletsMWText.text);
+        Assert.Empty(Host.Errors);
+    }
 }
