@@ -40,7 +40,7 @@ public class BoomSkill : Bullet
             }
             else
             {
-                transform.Translate(targetPosi);
+                transform.Translate(targetPosi, Space.World);
             }
             // Only deactivate layers end the bomb; a damage-only hit keeps it flying and can
             // explode again next frame.
@@ -51,7 +51,7 @@ public class BoomSkill : Bullet
         }
         else
         {
-            transform.Translate(targetPosi);
+            transform.Translate(targetPosi, Space.World);
         }
         // Gravity is applied after moving, so the first frame travels straight along the launch
         // direction.

@@ -312,4 +312,59 @@ public class SoldierTests
         Assert.Equal("~", ui.amountBulletsMWText.text);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void J9_GrenadeButtonThrowsGrenadesThatExplodeOnTargets()
+    {
+        GameScene scene = Boot.StartMission();
+        Transform player = GameManager.Instance.playerTranform;
+        Animator anim = player.GetComponent<Animator>();
+        UIWeaponController ui = Object.FindObjectOfType<UIWeaponController>();
+        scene.Run(0.5f);
+        Assert.Equal("3", ui.amountBulletsSWText.text);
+        HealthController target = Target(-1f, 3f);
+
+        // Thrown forward, it rises, falls back and explodes on the target with its damage.
+        scene.grenadeButton.OnPointerClick(null);
+        Assert.True(anim.GetTrigger(HashIDs.Instance.ThrowTrigger));
+        scene.Step(Frame);
+        BoomSkill grenade = Assert.Single(Live<BoomSkill>());
+        Assert.Equal("2", ui.amountBulletsSWText.text);
+        float start = grenade.transform.position.y, top = start;
+        Assert.True(Boot.RunUntil(() => { top = System.Math.Max(top, grenade.transform.position.y); return !grenade.gameObject.activeSelf; }, 3f));
+        Assert.True(top > start + 1f && grenade.transform.position.y < top - 0.2f);
+        Assert.InRange(Assert.Single(Live<Explosion>()).transform.position.x, -2f, -1.5f);
+        Assert.Equal("boom", scene.audio.boomExplosionAudio.lastOneShot.name);
+        scene.Step(Frame);
+        Assert.Equal(2, target.CurrentHealth);
+
+        // Thrown left, it lands on the ground, which only ends it.
+        TurnLeft(scene);
+        scene.Run(1f);
+        Assert.Empty(Live<Explosion>());
+        scene.grenadeButton.OnPointerClick(null);
+        scene.Step(Frame);
+        grenade = Assert.Single(Live<BoomSkill>());
+        float x = grenade.transform.position.x;
+        Assert.True(Boot.RunUntil(() => !grenade.gameObject.activeSelf, 3f));
+        Assert.True(grenade.transform.position.x < x - 5f);
+        Assert.Empty(Live<Explosion>());
+
+        // The last one empties them: the button then throws nothing until a pickup refills them.
+        scene.grenadeButton.OnPointerClick(null);
+        scene.Step(Frame);
+        Assert.Equal("0", ui.amountBulletsSWText.text);
+        scene.Run(1.5f);
+        scene.grenadeButton.OnPointerClick(null);
+        Assert.False(anim.GetTrigger(HashIDs.Instance.ThrowTrigger));
+        scene.Step(Frame);
+        Assert.Empty(Live<BoomSkill>());
+        Drop(Item<WeaponItems>(w => w.weapon = Weapon.Grenade), player.position);
+        scene.Step(Frame);
+        Assert.Equal("3", ui.amountBulletsSWText.text);
+        scene.grenadeButton.OnPointerClick(null);
+        scene.Step(Frame);
+        Assert.Equal("2", ui.amountBulletsSWText.text);
+        Assert.Empty(Host.Errors);
+    }
 }
