@@ -367,4 +367,80 @@ public class SoldierTests
         Assert.Equal("2", ui.amountBulletsSWText.text);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void J10_PlayerHealthTakesHitsHealsDiesOnceAndRefills()
+    {
+        GameScene scene = Boot.StartMission();
+        Transform player = GameManager.Instance.playerTranform;
+        HealthController health = player.GetComponent<HealthController>();
+        Animator anim = player.GetComponent<Animator>();
+        Transform bar = scene.ui.uiHealthController.transform;
+        scene.Run(0.5f);
+        int damaged = 0, dead = 0, posted = 0;
+        health.OnStateDamage += () => damaged++;
+        health.OnStateDead += () => dead++;
+        Boot.Listen(EVENT_TYPE.PLAYER_DEAD, e => posted++);
+        GameObject enemyBullet = ((GameObject)Resources.Load("Prefabs/Enemys/Rifleman")).GetComponentInChildren<SkillController>(true).skill.gameObject;
+
+        // An enemy bullet hits: GetHit, and the bar moves to 9/10.
+        SmartPool.Spawn(enemyBullet, player.position + new Vector3(3f, 0.3f, 0f), Quaternion.Euler(new Vector3(0f, 180f, 0f)));
+        Assert.True(Boot.RunUntil(() => health.CurrentHealth == 9, 1f));
+        Assert.True(anim.GetTrigger(HashIDs.Instance.GetHitTrigger));
+        scene.Run(0.3f);
+        Assert.Equal(0.9f, bar.localScale.x, 3);
+        // A health item heals up to MaxHealth and moves the bar back.
+        GameObject item = Drop(Item<HealthItems>(h => h.numberHealthRestore = 5), player.position);
+        scene.Step(Frame);
+        Assert.False(item.activeSelf);
+        Assert.Equal(10, health.CurrentHealth);
+        scene.Run(0.3f);
+        Assert.Equal(1f, bar.localScale.x, 3);
+
+        // Death comes once, below zero, and posts PLAYER_DEAD.
+        health.CurrentHealth -= 15;
+        health.CurrentHealth -= 1;
+        Assert.Equal(0, health.CurrentHealth);
+        Assert.Equal((2, 1, 1), (damaged, dead, posted));
+        Assert.True(anim.GetTrigger(HashIDs.Instance.DeadTrigger));
+        // The respawned player is full again and protected for a while.
+        Assert.True(Boot.RunUntil(() => !player.gameObject.activeSelf, 3f));
+        Assert.True(Boot.RunUntil(() => player.gameObject.activeSelf, 3f));
+        Assert.Equal(10, health.CurrentHealth);
+        Assert.True(anim.GetBool(HashIDs.Instance.ShieldActiveBool));
+        health.CurrentHealth -= 3;
+        Assert.Equal(10, health.CurrentHealth);
+        scene.Run(3f);
+        health.CurrentHealth -= 3;
+        Assert.Equal(7, health.CurrentHealth);
+        Assert.Equal(3, damaged);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J11_CoinEasesToThePlayerAndAddsToTheTotal()
+    {
+        GameScene scene = Boot.StartMission();
+        Transform player = GameManager.Instance.playerTranform;
+        UnityEngine.UI.Text counter = scene.ui.currentCoin.GetComponent<UnityEngine.UI.Text>();
+        scene.Run(0.5f);
+        GameObject prefab = Item<CoinItems>(c =>
+        {
+            c.numberCoin = 25;
+            c.fxHitCoin = GameScene.Effect("FxCoin");
+        });
+        GameObject coin = Drop(prefab, player.position + new Vector3(1.5f, 1f, 0f));
+        float far = (coin.transform.position - player.position).magnitude;
+        scene.Run(0.5f);
+        Assert.True((coin.transform.position - player.position).magnitude < far);
+
+        Assert.True(Boot.RunUntil(() => !coin.activeSelf, 5f));
+        Assert.Contains(Live<FX_AutoDeactive>(), fx => fx.name == "FxCoin(Clone)");
+        Assert.Equal(25, GameManager.Instance.TotalCoin);
+        scene.Run(0.6f);
+        Assert.Equal("25", counter.text);
+        // Back in its pool, it is the one the next drop reuses.
+        Assert.Same(coin, Drop(prefab, player.position + new Vector3(3f, 0f, 0f)));
+        Assert.Empty(Host.Errors);
+    }
 }
