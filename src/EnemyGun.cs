@@ -31,6 +31,7 @@ public class EnemyGun : MonoBehaviour
     {
         // Binds to whichever weapon is current at enable time.
         inventory.currentWeapon.AttackComplete += AttackComplet;
+        player = GameManager.Instance.playerTranform.gameObject;
     }
     private void OnDisable()
     {

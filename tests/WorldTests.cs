@@ -1,0 +1,201 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class WorldTests
+{
+    static T[] All<T>() where T : Component
+    {
+        return Object.FindObjectsOfType<T>();
+    }
+
+    static float CameraX
+    {
+        get { return GameScene.Current.camera.transform.position.x; }
+    }
+
+    static void RunRight(float cameraX)
+    {
+        GameScene.Current.HoldJoystick(new Vector2(1f, 0f));
+        Assert.True(Boot.RunUntil(() => CameraX >= cameraX, 30f));
+    }
+
+    static EnemyGun[] Living(string name)
+    {
+        return All<EnemyGun>().Where(e => e.name == name + "(Clone)" && e.GetComponent<HealthController>().CurrentHealth > 0).ToArray();
+    }
+
+    static void Kill(Component target)
+    {
+        target.GetComponent<HealthController>().CurrentHealth = 0;
+    }
+
+    [Fact]
+    public void J6_EnemiesSpawnByTheCameraAndStagesRunTheirTurns()
+    {
+        GameScene scene = Boot.Start();
+        Assert.True(Boot.RunUntil(() => StateManager.Instance.gameState == GAME_STATE.HOME));
+        // A second stage past the mission's one at x 40: one turn of one enemy, the zero-priority
+        // prefab never picked.
+        GameObject late = new GameObject("LateStage");
+        late.SetActive(false);
+        late.transform.position = new Vector3(55f, 0f, 0f);
+        StageEnemy lateStage = late.AddComponent<StageEnemy>();
+        lateStage.posSpawnContainer = new GameObject("SpawnPoints").transform;
+        lateStage.posSpawnContainer.SetParent(late.transform, false);
+        Transform point = new GameObject("Right").transform;
+        point.SetParent(lateStage.posSpawnContainer, false);
+        point.localPosition = new Vector3(5f, 0f, 0f);
+        lateStage.listEnemyPropertys = new List<EnemyProperty>
+        {
+            new EnemyProperty { prefabEnemy = GameScene.BuildEnemy("RiflemanLate", EVENT_TYPE.ENEMY_BASE_DEAD) },
+            new EnemyProperty { prefabEnemy = GameScene.BuildEnemy("Never", EVENT_TYPE.ENEMY_BASE_DEAD), priority = 0 }
+        };
+        lateStage.numberTurn = 1;
+        lateStage.numberEnemyIntial = 1;
+        late.SetActive(true);
+        scene.ui.PlayButton();
+        scene.ui.SelectCharacter(1);
+        scene.ShowMap();
+        scene.levels[0].OnPointerClick(null);
+        Assert.True(Boot.RunUntil(() => scene.ui.UIGamePlay.activeSelf));
+        GameManager.Instance.playerTranform.GetComponent<HealthController>().isProtected = true;
+        int stageEnds = 0;
+        Boot.Listen(EVENT_TYPE.STAGE_END, e => stageEnds++);
+
+        // Stages start hidden; each data enemy spawns once the camera passes its x less the range.
+        Assert.Empty(All<StageEnemy>());
+        float range = GameManager.Instance.RangeCamera + 2.5f;
+        List<float> spawnedAt = new List<float>();
+        scene.HoldJoystick(new Vector2(1f, 0f));
+        while (CameraX < 30f)
+        {
+            float before = CameraX;
+            int count = All<EnemyGun>().Length;
+            scene.Step(Boot.Frame);
+            Assert.InRange(All<EnemyGun>().Length - count, 0, 1);
+            if (All<EnemyGun>().Length > count) spawnedAt.Add(before);
+        }
+        Assert.Equal(2, spawnedAt.Count);
+        Assert.InRange(spawnedAt[0], 16f - range, 16f - range + 0.2f);
+        Assert.InRange(spawnedAt[1], 24f - range, 24f - range + 0.2f);
+        Assert.Equal(new[] { 16f, 24f }, All<EnemyGun>().Select(e => e.transform.position.x).OrderBy(x => x));
+
+        // The nearer stage first: the camera stops there while its turns run.
+        Assert.True(Boot.RunUntil(() => All<StageEnemy>().Length == 1, 10f));
+        StageEnemy stage = All<StageEnemy>()[0];
+        Assert.Equal(40f, stage.transform.position.x);
+        float stopX = CameraX;
+        int spawned = 0;
+        foreach (int turn in new[] { 2, 3 })
+        {
+            Assert.True(Boot.RunUntil(() => Living("RiflemanBase").Length == turn, 10f));
+            spawned += turn;
+            foreach (EnemyGun enemy in Living("RiflemanBase"))
+                Assert.Equal(GameManager.Instance.RangeCamera + 1f, Mathf.Abs(enemy.transform.position.x - 40f), 3);
+            Assert.Equal(0, stageEnds);
+            Assert.Equal(stopX, CameraX);
+            foreach (EnemyGun enemy in Living("RiflemanBase")) Kill(enemy);
+        }
+        Assert.Equal(1, stageEnds);
+        Assert.False(stage.gameObject.activeSelf);
+        Assert.True(scene.ui.uiEndStage.UIGo.activeSelf);
+        RunRight(stopX + 1f);
+
+        // The last stage ends with the finish banner and the victory wall.
+        Assert.True(Boot.RunUntil(() => Living("RiflemanLate").Length == 1, 15f));
+        Assert.Equal(55f + GameManager.Instance.RangeCamera + 1f, Living("RiflemanLate")[0].transform.position.x, 3);
+        Kill(Living("RiflemanLate")[0]);
+        Assert.Equal(2, stageEnds);
+        Assert.True(scene.ui.uiEndStage.UIFin.activeSelf);
+        Assert.True(scene.cameraMove.wallVictory.activeSelf);
+
+        // Home, then the same mission again: everything starts over.
+        scene.HoldJoystick(null);
+        scene.ui.HomeButton();
+        scene.ShowMap();
+        scene.levels[0].OnPointerClick(null);
+        Assert.True(Boot.RunUntil(() => StateManager.Instance.gameState == GAME_STATE.GAMESTART && scene.ui.UIGamePlay.activeSelf));
+        Assert.Empty(All<StageEnemy>());
+        Assert.Empty(All<EnemyGun>());
+        RunRight(16f - range + 0.2f);
+        Assert.Single(All<EnemyGun>());
+        RunRight(40f);
+        Assert.True(Boot.RunUntil(() => Living("RiflemanBase").Length == 2, 10f));
+        Assert.Empty(Host.Errors);
+    }
+
+    static SkillController Gun(Transform parent, string name, Bullet bullet)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.SetParent(parent, false);
+        SkillController gun = go.AddComponent<SkillController>();
+        gun.skill = bullet;
+        gun.spawmPoint = go.transform;
+        return gun;
+    }
+
+    [Fact]
+    public void J12_EnemiesAimFireAndDie()
+    {
+        GameScene scene = Boot.StartMission();
+        Transform player = GameManager.Instance.playerTranform;
+        scene.HoldJoystick(new Vector2(1f, 0f));
+        Assert.True(Boot.RunUntil(() => All<EnemyGun>().Length == 1));
+        EnemyGun enemy = All<EnemyGun>()[0];
+        Animator anim = enemy.GetComponent<Animator>();
+        scene.Step(Boot.Frame);
+        // Out of range the arm's IK is off; within sqrt(distanceAttack) it aims and fires.
+        Assert.True((player.position - enemy.transform.position).sqrMagnitude > enemy.distanceAttack);
+        Assert.False(enemy.listIk[0].enabled);
+        Assert.True(Boot.RunUntil(() => enemy.listIk[0].enabled));
+        scene.HoldJoystick(null);
+        Assert.InRange((player.position - enemy.transform.position).magnitude, 7.8f, 8f);
+        Assert.Equal(180f, enemy.transform.eulerAngles.y);
+        Assert.Same(enemy.transform.Find("gunSlot/Gun/AK").GetComponent<SkillController>(), enemy.inventory.currentWeapon);
+        Assert.True(Boot.RunUntil(() => anim.GetTrigger("shot")));
+        Assert.Contains(All<BulletGun>(), b => b.name == "BulletEnemy(Clone)");
+        Assert.True(Boot.RunUntil(() => player.GetComponent<HealthController>().CurrentHealth < 10));
+
+        // The state behaviours: the weapon index (Gun is 2), or a random pick of 1..3.
+        anim.GetBehaviour<SetStateSBM>().OnStateEnter(anim, new AnimatorStateInfo(), 0);
+        Assert.Equal((int)AnimatorParams.SelectWeapon.Gun, anim.GetInteger("SelectWeapon"));
+        SetStateSBM random = ScriptableObject.CreateInstance<SetStateSBM>();
+        random.animParam = AnimatorParams.AnimaParam.Random;
+        random.numberAnimationRandom = 3;
+        random.OnStateEnter(anim, new AnimatorStateInfo(), 0);
+        Assert.InRange(anim.GetInteger("Random"), 1, 3);
+
+        Kill(enemy);
+        Assert.True(anim.GetTrigger("die"));
+        scene.Run(0.4f);
+        Assert.True(enemy.gameObject.activeSelf);
+        scene.Run(0.2f);
+        Assert.False(enemy.gameObject.activeSelf);
+
+        // A gunship's skills: guns switched by index, each firing its bullet, and bombs.
+        GameObject ship = new GameObject("Ship");
+        ship.SetActive(false);
+        Animator shipAnim = ship.AddComponent<Animator>();
+        SkillPlayerManager skills = ship.AddComponent<SkillPlayerManager>();
+        Bullet bullet = enemy.inventory.currentWeapon.skill;
+        skills.ListGunSkill = new[] { Gun(ship.transform, "Gun0", bullet), Gun(ship.transform, "Gun1", bullet) };
+        skills.skillBooms = Gun(ship.transform, "Bombs", bullet);
+        skills.skillBooms.gameObject.SetActive(true);
+        ship.SetActive(true);
+        Assert.True(skills.ListGunSkill[0].gameObject.activeSelf);
+        skills.Atv1();
+        Assert.False(skills.ListGunSkill[0].gameObject.activeSelf);
+        Assert.Same(skills.ListGunSkill[1], skills.CurrentSkillGun);
+        Assert.Equal(1, shipAnim.GetInteger("skillGun"));
+        int bullets = All<BulletGun>().Length;
+        skills.AttackCurrentSkill();
+        Assert.True(shipAnim.GetTrigger("shot"));
+        skills.AttackBoom();
+        Assert.True(shipAnim.GetTrigger("attackBoom"));
+        Assert.Equal(bullets + 2, All<BulletGun>().Length);
+        Assert.Empty(Host.Errors);
+    }
+}
