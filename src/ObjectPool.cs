@@ -38,20 +38,22 @@ public class ObjectPool : MonoBehaviour
         return pool;
     }
 
-    public PoolIdentify GetObject()
+    public PoolIdentify GetObject(Vector3 position, Quaternion rotation)
     {
         PoolIdentify obj;
         int lastAvailableIndex = availableObjects.Count - 1;
-        // Reuses the most recently returned object first.
+        // Reuses the most recently returned object first. Either way the object is placed before
+        // it wakes, so OnEnable sees where it was spawned.
         if (lastAvailableIndex >= 0)
         {
             obj = availableObjects[lastAvailableIndex];
             availableObjects.RemoveAt(lastAvailableIndex);
+            obj.transform.SetPositionAndRotation(position, rotation);
             obj.gameObject.SetActive(true);
         }
         else
         {
-            obj = Instantiate(prefab);
+            obj = Instantiate(prefab, position, rotation);
             obj.transform.SetParent(transform, false);
             obj.pool = this;
         }

@@ -28,10 +28,7 @@ public static class SmartPool
 
     public static GameObject Spawn(GameObject prefab, Vector3 position, Quaternion rotation)
     {
-        PoolIdentify obj = GetPool(prefab).GetObject();
-        obj.transform.position = position;
-        obj.transform.rotation = rotation;
-        return obj.gameObject;
+        return GetPool(prefab).GetObject(position, rotation).gameObject;
     }
 
     /// <summary>

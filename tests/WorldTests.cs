@@ -198,4 +198,103 @@ public class WorldTests
         Assert.Equal(bullets + 2, All<BulletGun>().Length);
         Assert.Empty(Host.Errors);
     }
+
+    static T Obstacle<T>(string name) where T : ObstacleController
+    {
+        GameObject go = GameScene.Prefab(name);
+        GameObject body = new GameObject("Body");
+        body.transform.SetParent(go.transform, false);
+        body.AddComponent<SpriteRenderer>();
+        T obstacle = go.AddComponent<T>();
+        obstacle.spriteContainer = go;
+        obstacle.animationHit = new AnimationClip(name + "Hit");
+        obstacle.fx_Explosion = GameScene.Effect("Fx" + name);
+        go.GetComponent<HealthController>().MaxHealth = 1;
+        return obstacle;
+    }
+
+    [Fact]
+    public void J13_ObstaclesBreakAndEffectsReturn()
+    {
+        GameScene scene = Boot.StartMission();
+        ResouresManager resources = Object.FindObjectOfType<ResouresManager>();
+        // The data's barrel: a hit plays the hit clip on its sprite, the last one blows it up.
+        GroupObstacles barrel = All<GroupObstacles>()[0];
+        HealthController barrelHealth = barrel.GetComponent<HealthController>();
+        barrelHealth.CurrentHealth -= 1;
+        Assert.Equal("GetHit", barrel.spriteContainer.GetComponentInChildren<Animation>().lastPlayed);
+        barrelHealth.CurrentHealth -= 1;
+        Assert.False(barrel.gameObject.activeSelf);
+        GameObject fx = GameObject.Find("FxBarrel(Clone)");
+        Assert.Equal(barrel.transform.position, fx.transform.position);
+        scene.Run(0.25f);
+        Assert.False(fx.activeSelf);
+
+        // A box drops a coin worth 5..39, never the zero-priority gun, and goes back to the pool.
+        BoxItem box = Obstacle<BoxItem>("Box");
+        box.postionSpawn = box.transform;
+        GameObject coin = GameScene.Prefab("Coin");
+        coin.AddComponent<Rigidbody2D>();
+        coin.AddComponent<CoinItems>().fxHitCoin = GameScene.Effect("FxCoin");
+        box.gameObject.AddComponent<SpawnRandom>().randomObjects = new[] { new ObjectSpawn { prefab = GameScene.Prefab("Gun"), priority = 0 }, new ObjectSpawn { prefab = coin, priority = 1 } };
+        GameObject boxed = SmartPool.Spawn(box.gameObject, new Vector3(2f, 0f, 0f), Quaternion.identity);
+        Kill(boxed.transform);
+        Assert.False(boxed.activeSelf);
+        CoinItems dropped = Assert.Single(All<CoinItems>());
+        Assert.Equal(2f, dropped.transform.position.x);
+        Assert.InRange(dropped.numberCoin, 5, 39);
+
+        // Metal barrels: the one with no ground under it dies once 2 s have passed.
+        MetrolObstacles metrol = Obstacle<MetrolObstacles>("Metrol");
+        metrol.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
+        metrol.layerMask = 1 << GameScene.LayerGround;
+        GameObject grounded = SmartPool.Spawn(metrol.gameObject, new Vector3(20f, -0.5f, 0f), Quaternion.identity);
+        GameObject floating = SmartPool.Spawn(metrol.gameObject, new Vector3(22f, 3f, 0f), Quaternion.identity);
+        scene.Run(1.9f);
+        Assert.True(floating.activeSelf);
+        scene.Run(0.2f);
+        Assert.False(floating.activeSelf);
+        Assert.True(grounded.activeSelf);
+
+        // A truck's explosion hurts the barrel beside it, not the rifleman (not on its layers); the
+        // wreck flies off spinning and goes back after 2 s, the explosion after its timeLife.
+        TruckController truck = Obstacle<TruckController>("Truck");
+        truck.sprTransform = truck.transform.GetChild(0);
+        truck.fx_Explosion = GameScene.BuildExplosion(1 << GameScene.LayerObstacle).gameObject;
+        GameObject wreck = SmartPool.Spawn(truck.gameObject, new Vector3(12f, -0.5f, 0f), Quaternion.identity);
+        Assert.Same(barrel.gameObject, SmartPool.Spawn(resources.GetObstacle("Barrel"), new Vector3(13f, -0.5f, 0f), Quaternion.identity));
+        HealthController rifleman = SmartPool.Spawn(resources.GetEnemy("Rifleman"), new Vector3(11f, 0f, 0f), Quaternion.identity).GetComponent<HealthController>();
+        Kill(wreck.transform);
+        Explosion explosion = Assert.Single(All<Explosion>());
+        Assert.Equal(wreck.transform.position, GameObject.Find("FxExplosion(Clone)").transform.position);
+        Assert.False(wreck.GetComponent<PolygonCollider2D>().enabled);
+        Assert.Equal("vehicle", scene.audio.vehicleExplosionAudio.lastOneShot.name);
+        scene.Step(Boot.Frame);
+        Assert.False(barrel.gameObject.activeSelf);
+        Assert.Equal(3, rifleman.CurrentHealth);
+        scene.Run(1f);
+        Assert.False(explosion.gameObject.activeSelf);
+        Assert.True(wreck.activeSelf);
+        Transform body = wreck.transform.GetChild(0);
+        Assert.True(body.position.y > 15f);
+        Assert.NotEqual(0f, body.eulerAngles.z);
+        scene.Run(1f);
+        Assert.False(wreck.activeSelf);
+
+        // A rocket's first particle hit becomes an explosion carrying its damage.
+        GameObject rocket = GameScene.Prefab("Rocket");
+        rocket.AddComponent<ParticleSystem>();
+        FX_Damage rocketDamage = rocket.AddComponent<FX_Damage>();
+        rocketDamage.explosion = GameScene.BuildExplosion(1 << GameScene.LayerObstacle).gameObject;
+        rocketDamage.damage = 2;
+        rocket = SmartPool.Spawn(rocket, Vector3.zero, Quaternion.identity);
+        SmartPool.Spawn(resources.GetObstacle("Barrel"), new Vector3(25f, -0.5f, 0f), Quaternion.identity);
+        rocket.GetComponent<ParticleSystem>().AddCollisionEvent(barrel.gameObject, new ParticleCollisionEvent { intersection = new Vector3(25f, 0f, 0f) });
+        rocket.SendMessage("OnParticleCollision", barrel.gameObject);
+        Assert.False(rocket.activeSelf);
+        Assert.Equal("metrol", scene.audio.metrolExplosionAudio.lastOneShot.name);
+        scene.Step(Boot.Frame);
+        Assert.False(barrel.gameObject.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
 }

@@ -13,12 +13,13 @@ namespace UnityEngine
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Assembly engine = typeof(Object).Assembly;
 
-        internal static Object Clone(Object original)
+        // A position and rotation given are the clone's before it wakes, as Instantiate(original, position, rotation).
+        internal static Object Clone(Object original, Vector3? position = null, Quaternion? rotation = null)
         {
-            if (original is GameObject g) return CloneHierarchy(g, out _, null);
+            if (original is GameObject g) return CloneHierarchy(g, out _, null, position, rotation);
             if (original is Component c)
             {
-                CloneHierarchy(c.go, out var map, null);
+                CloneHierarchy(c.go, out var map, null, position, rotation);
                 return (Object)map[c];
             }
             // An asset (ScriptableObject, Sprite, ...): a field-by-field copy.
@@ -31,7 +32,7 @@ namespace UnityEngine
             return copy;
         }
 
-        static GameObject CloneHierarchy(GameObject original, out Dictionary<object, object> map, Transform parent)
+        static GameObject CloneHierarchy(GameObject original, out Dictionary<object, object> map, Transform parent, Vector3? position = null, Quaternion? rotation = null)
         {
             map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<(Component from, Component to)>();
@@ -39,8 +40,8 @@ namespace UnityEngine
             var root = Build(original, null, map, pairs, made);
             root.name = original.name + "(Clone)";
             root.active = original.isPrefab || original.active;
-            root.transformRef.localPos = original.transformRef.position;
-            root.transformRef.localRot = original.transformRef.rotation;
+            root.transformRef.localPos = position ?? original.transformRef.position;
+            root.transformRef.localRot = rotation ?? original.transformRef.rotation;
             foreach (var (from, to) in pairs)
             {
                 bool user = from.GetType().Assembly != engine;

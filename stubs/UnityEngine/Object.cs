@@ -42,6 +42,11 @@ namespace UnityEngine
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             return (T)Cloner.Clone(original);
         }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            return (T)Cloner.Clone(original, position, rotation);
+        }
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t)

@@ -26,6 +26,7 @@ namespace UnityEngine
             get => parentRef != null ? parentRef.rotation * localRot : localRot;
             set => localRot = parentRef != null ? Quaternion.Inverse(parentRef.rotation) * value : value;
         }
+        public void SetPositionAndRotation(Vector3 position, Quaternion rotation) { this.position = position; this.rotation = rotation; }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
         // Scale composed through the parents (rotation ignored, as an approximation of Unity's lossyScale).
