@@ -21,6 +21,13 @@ public class WorldTests
         Assert.True(Boot.RunUntil(() => CameraX >= cameraX, 30f));
     }
 
+    static void Release()
+    {
+        GameScene.Current.HoldJoystick(new Vector2(0f, 0f), TouchPhase.Ended);
+        GameScene.Current.Step(Boot.Frame);
+        GameScene.Current.HoldJoystick(null);
+    }
+
     static EnemyGun[] Living(string name)
     {
         return All<EnemyGun>().Where(e => e.name == name + "(Clone)" && e.GetComponent<HealthController>().CurrentHealth > 0).ToArray();
@@ -112,7 +119,7 @@ public class WorldTests
         Assert.True(scene.cameraMove.wallVictory.activeSelf);
 
         // Home, then the same mission again: everything starts over.
-        scene.HoldJoystick(null);
+        Release();
         scene.ui.HomeButton();
         scene.ShowMap();
         scene.levels[0].OnPointerClick(null);
@@ -151,7 +158,7 @@ public class WorldTests
         Assert.True((player.position - enemy.transform.position).sqrMagnitude > enemy.distanceAttack);
         Assert.False(enemy.listIk[0].enabled);
         Assert.True(Boot.RunUntil(() => enemy.listIk[0].enabled));
-        scene.HoldJoystick(null);
+        Release();
         Assert.InRange((player.position - enemy.transform.position).magnitude, 7.8f, 8f);
         Assert.Equal(180f, enemy.transform.eulerAngles.y);
         Assert.Same(enemy.transform.Find("gunSlot/Gun/AK").GetComponent<SkillController>(), enemy.inventory.currentWeapon);
@@ -295,6 +302,91 @@ public class WorldTests
         Assert.Equal("metrol", scene.audio.metrolExplosionAudio.lastOneShot.name);
         scene.Step(Boot.Frame);
         Assert.False(barrel.gameObject.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J14_PoolsReuseReturnAndDestroyTheirInstances()
+    {
+        GameScene scene = Boot.StartMission();
+        ResouresManager resources = Object.FindObjectOfType<ResouresManager>();
+        GameObject barrelPrefab = resources.GetObstacle("Barrel");
+        GameObject barrel = All<GroupObstacles>()[0].gameObject;
+        GameObject[] houses = All<SpriteRenderer>().Where(r => r.name == "Sprite").Select(r => r.transform.parent.gameObject).ToArray();
+        Assert.Equal(2, houses.Length);
+
+        // A despawned instance is handed out again, placed anew; another spawn makes a new one.
+        SmartPool.Despawn(barrel);
+        Assert.False(barrel.activeSelf);
+        Assert.Same(barrel, SmartPool.Spawn(barrelPrefab, new Vector3(3f, -0.5f, 0f), Quaternion.identity));
+        Assert.Equal(new Vector3(3f, -0.5f, 0f), barrel.transform.position);
+        GameObject second = SmartPool.Spawn(barrelPrefab, new Vector3(5f, -0.5f, 0f), Quaternion.identity);
+        Assert.NotSame(barrel, second);
+
+        // ReturnPool and DestroyPool act on one prefab's pool only.
+        SmartPool.ReturnPool(barrelPrefab);
+        Assert.False(barrel.activeSelf || second.activeSelf);
+        Assert.All(houses, h => Assert.True(h.activeSelf));
+        Assert.Contains(SmartPool.Spawn(barrelPrefab, Vector3.zero, Quaternion.identity), new[] { barrel, second });
+        SmartPool.DestroyPool(resources.GetWall("House"));
+        scene.Step(Boot.Frame);
+        Assert.All(houses, h => Assert.True(h == null));
+        Assert.Single(All<GroupObstacles>());
+
+        // Game end returns everything spawned: obstacles, enemies, bullets, effects.
+        RunRight(5f);
+        scene.shotButton.OnPointerEnter(null);
+        Assert.True(Boot.RunUntil(() => All<BulletGun>().Length > 0));
+        string[] spawned = All<PoolIdentify>().Select(p => p.name).ToArray();
+        Assert.Contains("Rifleman(Clone)", spawned);
+        Assert.Contains("BulletPlayer(Clone)", spawned);
+        scene.ui.HomeButton();
+        Assert.Empty(All<PoolIdentify>());
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J24_BackgroundFollowsTheCameraAndRecyclesItsTiles()
+    {
+        GameScene scene = Boot.StartMission();
+        Transform back = scene.background.parent;
+        Assert.Same(scene.camera.transform, back.parent);
+        // Each tile spans the screen width; the tiles overlap by 0.02 and start offset by 1.
+        float width = scene.camera.orthographicSize * 2f * Screen.width / Screen.height, step = width - 0.02f;
+        Transform[] tiles = { back.GetChild(0), back.GetChild(1), back.GetChild(2) };
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.Equal(width / 4f, tiles[i].localScale.x, 3);
+            Assert.Equal(step * i - 1f, tiles[i].localPosition.x, 3);
+        }
+
+        // They move back by half the camera's moves (speedScale 0.5).
+        RunRight(8f);
+        Release();
+        scene.Run(0.1f);
+        Assert.Equal(-1f - 0.5f * CameraX, tiles[0].localPosition.x, 2);
+        // The tile left distanceDeactive behind the camera goes to the front.
+        RunRight(20f);
+        Assert.Equal(tiles[2].localPosition.x + step, tiles[0].localPosition.x, 3);
+        Assert.True(tiles[0].position.x > CameraX);
+        Release();
+        scene.ui.HomeButton();
+        for (int i = 0; i < 3; i++) Assert.Equal(step * i - 1f, tiles[i].localPosition.x, 3);
+
+        // A background that is not fixed to the screen keeps its tile's size and drifts by
+        // selfSpeed.
+        GameObject clouds = new GameObject("Clouds");
+        clouds.SetActive(false);
+        ParrallaxController drift = clouds.AddComponent<ParrallaxController>();
+        drift.fixedScreen = false;
+        drift.selfSpeed = 2f;
+        GameObject cloud = new GameObject("Cloud");
+        cloud.transform.SetParent(clouds.transform, false);
+        cloud.AddComponent<SpriteRenderer>().sprite = new Sprite("Cloud", new Vector2(3f, 1f));
+        clouds.SetActive(true);
+        Assert.Equal(1f, cloud.transform.localScale.x);
+        scene.Run(1f);
+        Assert.Equal(1f, cloud.transform.localPosition.x, 1);
         Assert.Empty(Host.Errors);
     }
 }
