@@ -34,6 +34,17 @@ public class MissionTests
         Assert.Equal(2, map.GetListObject(TagManagers.EnemyTag).Count);
         Assert.Empty(All<EnemyGun>());
         Assert.Empty(Host.Errors);
+
+        // Houses load once per map; a change of map destroys the old map's house pools.
+        ResouresManager resources = Object.FindObjectOfType<ResouresManager>();
+        Resources.Register("Prefabs/Houses/" + Map.City + "/Hut", new GameObject("Hut"));
+        resources.InitialResource(Map.City);
+        Assert.Null(resources.GetWall("Hut"));
+        Resources.Register("Prefabs/Houses/" + Map.Jungle + "/Hut", new GameObject("Hut"));
+        resources.InitialResource(Map.Jungle);
+        scene.Step(Boot.Frame);
+        Assert.Empty(All<SpriteRenderer>().Where(r => r.name == "Sprite"));
+        Assert.Equal("Hut", resources.GetWall("Hut").name);
     }
 
     [Fact]
