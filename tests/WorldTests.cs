@@ -94,11 +94,9 @@ public class WorldTests
         StageEnemy stage = All<StageEnemy>()[0];
         Assert.Equal(40f, stage.transform.position.x);
         float stopX = CameraX;
-        int spawned = 0;
         foreach (int turn in new[] { 2, 3 })
         {
             Assert.True(Boot.RunUntil(() => Living("RiflemanBase").Length == turn, 10f));
-            spawned += turn;
             foreach (EnemyGun enemy in Living("RiflemanBase"))
                 Assert.Equal(GameManager.Instance.RangeCamera + 1f, Mathf.Abs(enemy.transform.position.x - 40f), 3);
             Assert.Equal(0, stageEnds);
