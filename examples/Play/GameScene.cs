@@ -20,6 +20,7 @@ public class GameScene
     public UILoadingProcess loading;
     public GameObject map;
     public List<LevelSaga> levels = new List<LevelSaga>();
+    public ScrollViewControl scroll;
     public JoyStickManager joystick;
     public ButtonHandleEvent jumpButton, shotButton, grenadeButton;
     public MissionActivator mission;
@@ -273,11 +274,20 @@ public class GameScene
         shopController.uiShopUpgrade = Node("ShopUpgrade", shop.transform, false);
         shopController.uiShopGamePlay = Node("ShopGamePlay", shop.transform, false);
 
-        // The mission map: one LevelSaga button per mission, named by its number.
+        // The mission map: one LevelSaga button per mission, named by its number, one page each,
+        // with the arrows that turn the pages.
         map = Node("Map", c);
+        GameObject pages = Node("Pages", map.transform);
+        pages.AddComponent<RectTransform>();
+        scroll = pages.AddComponent<ScrollViewControl>();
+        scroll.speedScroll = 10f;
+        scroll.backButton = Node("Back", map.transform);
+        scroll.nextButton = Node("Next", map.transform);
         for (int i = 1; i <= 3; i++)
         {
-            GameObject button = Node(i.ToString(), map.transform);
+            GameObject page = Node("Page" + i, pages.transform);
+            page.transform.localPosition = new Vector3((i - 1) * 800f, 0f, 0f);
+            GameObject button = Node(i.ToString(), page.transform);
             button.AddComponent<Animator>();
             LevelSaga level = button.AddComponent<LevelSaga>();
             level.level = i;
@@ -560,13 +570,14 @@ public class GameScene
 
     #region Engine's part
     /// <summary>
-    /// One frame as the engine would run it: trigger contacts, the player's animation events,
-    /// then the scripts.
+    /// One frame as the engine would run it: trigger contacts, the animators' parts, then the
+    /// scripts.
     /// </summary>
     public void Step(float deltaTime)
     {
         SendTriggers();
         PlayAnimationEvents();
+        PlayUIAnimator();
         Host.Step(deltaTime);
     }
 
@@ -645,6 +656,17 @@ public class GameScene
             if (receives) return true;
         }
         return false;
+    }
+
+    /// <summary>
+    /// The UI animator's "gameplay" clip hides the mission map.
+    /// </summary>
+    void PlayUIAnimator()
+    {
+        Animator anim = ui.GetComponent<Animator>();
+        if (!anim.GetTrigger(HashIDs.Instance.UIGamePlayTrigger)) return;
+        anim.ResetTrigger(HashIDs.Instance.UIGamePlayTrigger);
+        map.SetActive(false);
     }
 
     /// <summary>

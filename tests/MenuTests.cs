@@ -1,0 +1,119 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+    [Fact]
+    public void J2_SoundSwitchIsSavedAndAppliedAtNextStart()
+    {
+        GameScene scene = Boot.Start();
+        Assert.Equal(1, PlayerPrefs.GetInt("isSoundOn"));
+        GameObject on = scene.audio.soundOnButtons[0], off = scene.audio.soundOffButtons[0];
+        Assert.True(on.activeSelf);
+        Assert.False(off.activeSelf);
+
+        scene.audio.ChangeSound();
+        Assert.All(Object.FindObjectsOfType<AudioSource>(), s => Assert.True(s.mute));
+        Assert.False(on.activeSelf);
+        Assert.True(off.activeSelf);
+        Assert.Equal(0, PlayerPrefs.GetInt("isSoundOn"));
+
+        scene = Boot.Start(keepSave: true);
+        Assert.All(Object.FindObjectsOfType<AudioSource>(), s => Assert.True(s.mute));
+        Assert.True(scene.audio.soundOffButtons[0].activeSelf);
+        scene.audio.ChangeSound();
+        Assert.All(Object.FindObjectsOfType<AudioSource>(), s => Assert.False(s.mute));
+        Assert.Equal(1, PlayerPrefs.GetInt("isSoundOn"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J3_CharacterSelectLoadsThePrefabAndMovesTheHealthBar()
+    {
+        GameScene scene = Boot.Start();
+        Assert.True(Boot.RunUntil(() => StateManager.Instance.gameState == GAME_STATE.HOME));
+        scene.ui.PlayButton();
+        Assert.Equal("stage", scene.audio.backgroundAudio.clip.name);
+        Assert.True(scene.audio.backgroundAudio.isPlaying);
+        Assert.True(scene.ui.GetComponent<Animator>().GetTrigger(HashIDs.Instance.UISelectCharacterTrigger));
+
+        scene.ui.SelectCharacter(1);
+        HealthController first = GameManager.Instance.playerTranform.GetComponent<HealthController>();
+        scene.ui.SelectCharacter(2);
+        // The bar, hidden until play, no longer hears the first player.
+        first.CurrentHealth = 1;
+        Transform player = GameManager.Instance.playerTranform;
+        Assert.Equal("Ranger(Clone)", player.name);
+        Assert.False(player.gameObject.activeSelf);
+        Assert.Equal("AvatarRanger", scene.ui.avatar.sprite.name);
+        scene.Step(Boot.Frame);
+        Assert.True(first == null);
+
+        scene.ShowMap();
+        scene.levels[0].OnPointerClick(null);
+        Assert.True(Boot.RunUntil(() => scene.ui.UIGamePlay.activeSelf));
+        Assert.True(player.gameObject.activeSelf);
+        player.GetComponent<HealthController>().CurrentHealth = 5;
+        scene.Run(1f);
+        Assert.Equal(0.5f, scene.ui.uiHealthController.transform.localScale.x, 3);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J4_MapUnlocksInOrderLoadsMissionsAndTurnsPages()
+    {
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.SetString(GameManager.const_persistentDataString, "{\"highScoreMissions\":[100],\"lastMissionPlay\":1,\"totalMissionUnlock\":2}");
+        GameScene scene = Boot.Start(keepSave: true);
+        Assert.True(Boot.RunUntil(() => StateManager.Instance.gameState == GAME_STATE.HOME));
+        MapManager data = Object.FindObjectOfType<MapManager>();
+        data.missionTextAssets.Add(data.missionTextAssets[0]);
+        int restarts = 0;
+        GameScene.Listen(EVENT_TYPE.GAME_RESTART, () => restarts++);
+        scene.ui.PlayButton();
+        scene.ui.SelectCharacter(1);
+        scene.ShowMap();
+
+        Assert.Equal(new[] { "Unlocked", "Unlocked", "Locked" }, scene.levels.Select(l => l.unLook.sprite.name));
+        Assert.Equal(new[] { "Number1", "Number2", "Number3" }, scene.levels.Select(l => l.levelSprite.sprite1.sprite.name));
+        // Pages: the arrows, then a drag to the left past deltaScroll.
+        Transform pages = scene.scroll.transform;
+        Assert.False(scene.scroll.backButton.activeSelf);
+        scene.scroll.Next();
+        Assert.True(Boot.RunUntil(() => pages.localPosition.x == -800f));
+        Assert.True(scene.scroll.backButton.activeSelf && scene.scroll.nextButton.activeSelf);
+        Input.SetMouse(new Vector3(500f, 300f), true);
+        scene.Step(Boot.Frame);
+        Input.SetMouse(new Vector3(400f, 300f), false);
+        Assert.True(Boot.RunUntil(() => pages.localPosition.x == -1600f));
+        Assert.False(scene.scroll.nextButton.activeSelf);
+        scene.scroll.Back();
+        Assert.True(Boot.RunUntil(() => pages.localPosition.x == -800f));
+        scene.scroll.Back();
+        Assert.True(Boot.RunUntil(() => pages.localPosition.x == 0f));
+        Assert.False(scene.scroll.backButton.activeSelf);
+        scene.levels[2].OnPointerClick(null);
+        scene.Step(Boot.Frame);
+        Assert.Equal(0, GameManager.Instance.CurrentMission);
+        Assert.False(scene.loading.gameObject.activeInHierarchy);
+
+        scene.levels[0].OnPointerClick(null);
+        Assert.True(scene.loading.gameObject.activeInHierarchy);
+        Assert.True(Boot.RunUntil(() => scene.ui.UIGamePlay.activeSelf));
+        MissionActivator first = scene.mission;
+        scene.ui.HomeButton();
+        scene.ui.PlayButton();
+        scene.ui.SelectCharacter(1);
+        scene.ShowMap();
+        scene.levels[1].OnPointerClick(null);
+        Assert.True(first == null);
+        Assert.True(Boot.RunUntil(() => scene.ui.missionText.text == "Mission 02"));
+        Assert.Equal(0, restarts);
+        scene.levels[1].OnPointerClick(null);
+        Assert.Equal(1, restarts);
+        Assert.True(scene.mission != null);
+
+        Assert.Empty(Host.Errors);
+    }
+}
