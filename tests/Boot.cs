@@ -43,6 +43,30 @@ public static class Boot
         return done();
     }
 
+    /// <summary>
+    /// Kills the player through its health once it is back and unprotected, and runs until the
+    /// death has ended and the game has answered it.
+    /// </summary>
+    public static void Kill(Transform player)
+    {
+        HealthController health = player.GetComponent<HealthController>();
+        Assert.True(RunUntil(() => player.gameObject.activeSelf && !health.isProtected));
+        health.CurrentHealth = 0;
+        Assert.True(RunUntil(() => !player.gameObject.activeSelf));
+        GameScene.Current.Step(Frame);
+    }
+
+    /// <summary>
+    /// Shows the victory wall, as the last stage's end does, and walks the player into it.
+    /// </summary>
+    public static void Win(GameScene scene)
+    {
+        scene.cameraMove.ActiveWallVictory();
+        GameManager.Instance.playerTranform.position = scene.cameraMove.wallVictory.transform.position;
+        scene.Step(Frame);
+        Assert.Equal(GAME_STATE.VICTORY, StateManager.Instance.gameState);
+    }
+
     class Recorder : IListener
     {
         public Action<EVENT_TYPE> seen;
