@@ -116,4 +116,81 @@ public class MenuTests
 
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void J19_PauseResumeHomeReplayNextAndBackToMap()
+    {
+        GameScene scene = Boot.StartMission();
+        MapManager data = Object.FindObjectOfType<MapManager>();
+        data.missionTextAssets.Add(data.missionTextAssets[0]);
+        data.missionTextAssets.Add(data.missionTextAssets[0]);
+        Transform player = GameManager.Instance.playerTranform;
+        CharacterController control = player.GetComponent<CharacterController>();
+
+        // Pause and resume.
+        scene.ui.PauseButton();
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(scene.audio.backgroundAudio.isPlaying);
+        Assert.False(control.CanControl);
+        Assert.True(scene.ui.UIPause.activeSelf);
+        scene.ui.ResumeButton();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(scene.audio.backgroundAudio.isPlaying);
+        Assert.True(control.CanControl);
+
+        // Home while a respawn is pending.
+        int ends = 0;
+        GameScene.Listen(EVENT_TYPE.GAME_END, () => ends++);
+        player.GetComponent<HealthController>().CurrentHealth = 0;
+        Assert.True(Boot.RunUntil(() => !player.gameObject.activeSelf));
+        scene.ui.PauseButton();
+        scene.ui.HomeButton();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(1, ends);
+        Assert.Equal(GAME_STATE.HOME, StateManager.Instance.gameState);
+        Assert.True(scene.ui.UIHome.activeSelf);
+        Assert.Empty(Object.FindObjectsOfType<GroupObstacles>());
+        scene.Run(3f);
+        Assert.False(player.gameObject.activeSelf);
+
+        // Play again until the game is over, then replay from the start.
+        scene.ui.PlayButton();
+        scene.ui.SelectCharacter(1);
+        player = GameManager.Instance.playerTranform;
+        scene.ShowMap();
+        scene.levels[0].OnPointerClick(null);
+        Assert.True(Boot.RunUntil(() => scene.ui.UIGamePlay.activeSelf));
+        Assert.Equal("x3", scene.ui.textLive.text);
+        player.position = new Vector3(14f, player.position.y, 0f);
+        Assert.True(Boot.RunUntil(() => Object.FindObjectsOfType<EnemyGun>().Length == 2));
+        for (int i = 0; i < 3; i++) Boot.Kill(player);
+        scene.ads.ExitClick();
+        Assert.True(Boot.RunUntil(() => StateManager.Instance.gameState == GAME_STATE.GAMEOVER));
+        scene.ui.ReplayButton();
+        Assert.True(Boot.RunUntil(() => scene.ui.UIGamePlay.activeSelf));
+        Assert.Equal(-6f, player.position.x, 3);
+        Assert.Equal("x3", scene.ui.textLive.text);
+        Assert.Single(Object.FindObjectsOfType<GroupObstacles>());
+        player.position = new Vector3(14f, player.position.y, 0f);
+        Assert.True(Boot.RunUntil(() => Object.FindObjectsOfType<EnemyGun>().Length == 2));
+
+        // Victory, next mission, back to the map, and the last mission hides Next.
+        Boot.Win(scene);
+        scene.ui.NextButton();
+        Assert.True(Boot.RunUntil(() => scene.ui.missionText.text == "Mission 02"));
+        Assert.True(player.gameObject.activeSelf);
+        Boot.Win(scene);
+        scene.ui.BackToMapButton();
+        Assert.Equal(GAME_STATE.HOME, StateManager.Instance.gameState);
+        Assert.False(scene.ui.UIVictory.activeSelf);
+        scene.ShowMap();
+        Assert.Equal("Unlocked", scene.levels[2].unLook.sprite.name);
+        scene.levels[2].OnPointerClick(null);
+        Assert.True(Boot.RunUntil(() => scene.ui.missionText.text == "Mission 03"));
+        Boot.Win(scene);
+        Assert.True(scene.ui.nextButton.activeSelf);
+        scene.ui.NextButton();
+        Assert.False(scene.ui.nextButton.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
 }
