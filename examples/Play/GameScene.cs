@@ -13,7 +13,6 @@ public class GameScene
 
     public Camera camera;
     public CameraMove cameraMove;
-    public GameManager gameManager;
     public UIManager ui;
     public AdsUIController ads;
     public AudioManager audio;
@@ -51,7 +50,7 @@ public class GameScene
         managers.SetActive(true);
         GameObject loadingRoot = scene.BuildUI();
         GameObject game = Root("GameManager");
-        scene.gameManager = game.AddComponent<GameManager>();
+        game.AddComponent<GameManager>();
         game.SetActive(true);
         loadingRoot.SetActive(true);
         SceneManager.sceneLoaded += scene.OnSceneLoaded;

@@ -20,7 +20,6 @@ namespace UnityEngine
         List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
         Dictionary<int, bool> bools = new Dictionary<int, bool>();
         Dictionary<int, int> ints = new Dictionary<int, int>();
-        Dictionary<int, float> floats = new Dictionary<int, float>();
         Dictionary<int, bool> triggers = new Dictionary<int, bool>();
 
         // FNV-1a over the UTF-8 bytes: stable across runs.
@@ -35,8 +34,6 @@ namespace UnityEngine
         public void SetBool(int id, bool value) { bools[id] = value; }
         public void SetInteger(string name, int value) { ints[StringToHash(name)] = value; }
         public void SetInteger(int id, int value) { ints[id] = value; }
-        public void SetFloat(string name, float value) { floats[StringToHash(name)] = value; }
-        public void SetFloat(int id, float value) { floats[id] = value; }
         public void SetTrigger(string name) { triggers[StringToHash(name)] = true; }
         public void SetTrigger(int id) { triggers[id] = true; }
         public void ResetTrigger(string name) { triggers.Remove(StringToHash(name)); }
@@ -46,8 +43,6 @@ namespace UnityEngine
         public bool GetBool(int id) => bools.TryGetValue(id, out var v) && v;
         public int GetInteger(string name) => GetInteger(StringToHash(name));
         public int GetInteger(int id) => ints.TryGetValue(id, out var v) ? v : 0;
-        public float GetFloat(string name) => GetFloat(StringToHash(name));
-        public float GetFloat(int id) => floats.TryGetValue(id, out var v) ? v : 0f;
         public bool GetTrigger(string name) => GetTrigger(StringToHash(name));
         public bool GetTrigger(int id) => triggers.ContainsKey(id);
 

@@ -80,7 +80,6 @@ namespace UnityEngine
                 if (c.owner == (object)this && c.routine == routine) Host.Finish(c);
         }
 
-        public void StopAllCoroutines() => Host.StopCoroutinesOf(this);
 
         public void Invoke(string methodName, float time)
         {
