@@ -21,16 +21,16 @@ public static class Boot
     }
 
     /// <summary>
-    /// Home, Play, the first character, the map, mission 1, until its gameplay UI shows.
+    /// Home, Play, the first character, the map, the mission, until its gameplay UI shows.
     /// </summary>
-    public static GameScene StartMission(bool keepSave = false)
+    public static GameScene StartMission(bool keepSave = false, int mission = 1)
     {
         GameScene scene = Start(keepSave);
         Assert.True(RunUntil(() => StateManager.Instance.gameState == GAME_STATE.HOME));
         scene.ui.PlayButton();
         scene.ui.SelectCharacter(1);
-        scene.ShowMap();
-        scene.levels[0].OnPointerClick(null);
+        scene.Step(Frame);
+        scene.levels[mission - 1].OnPointerClick(null);
         Assert.True(RunUntil(() => scene.ui.UIGamePlay.activeSelf));
         return scene;
     }
@@ -68,17 +68,6 @@ public static class Boot
         scene.Step(Frame);
         Assert.Equal(GAME_STATE.VICTORY, StateManager.Instance.gameState);
     }
-
-    class Recorder : IListener
-    {
-        public Action<EVENT_TYPE> seen;
-        public void OnEvent(EVENT_TYPE Event_Type, Component Sender, object Param = null) { seen(Event_Type); }
-    }
-
-    public static void Listen(EVENT_TYPE type, Action<EVENT_TYPE> seen)
-    {
-        EventGame.Instance.AddListener(type, new Recorder { seen = seen });
-    }
 }
 
 public class BootTests
@@ -88,7 +77,7 @@ public class BootTests
     {
         GameScene scene = Boot.Start();
         float barAtFinish = -1f;
-        Boot.Listen(EVENT_TYPE.LOADING_FINISH, e => barAtFinish = scene.loading.loadingFillBar.sizeDelta.x);
+        GameScene.Listen(EVENT_TYPE.LOADING_FINISH, () => barAtFinish = scene.loading.loadingFillBar.sizeDelta.x);
         Assert.Equal(GAME_STATE.NONE, StateManager.Instance.gameState);
 
         Assert.True(Boot.RunUntil(() => barAtFinish >= 0f));

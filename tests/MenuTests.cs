@@ -50,7 +50,6 @@ public class MenuTests
         scene.Step(Boot.Frame);
         Assert.True(first == null);
 
-        scene.ShowMap();
         scene.levels[0].OnPointerClick(null);
         Assert.True(Boot.RunUntil(() => scene.ui.UIGamePlay.activeSelf));
         Assert.True(player.gameObject.activeSelf);
@@ -67,13 +66,11 @@ public class MenuTests
         PlayerPrefs.SetString(GameManager.const_persistentDataString, "{\"highScoreMissions\":[100],\"lastMissionPlay\":1,\"totalMissionUnlock\":2}");
         GameScene scene = Boot.Start(keepSave: true);
         Assert.True(Boot.RunUntil(() => StateManager.Instance.gameState == GAME_STATE.HOME));
-        MapManager data = Object.FindObjectOfType<MapManager>();
-        data.missionTextAssets.Add(data.missionTextAssets[0]);
         int restarts = 0;
         GameScene.Listen(EVENT_TYPE.GAME_RESTART, () => restarts++);
         scene.ui.PlayButton();
         scene.ui.SelectCharacter(1);
-        scene.ShowMap();
+        scene.Step(Boot.Frame);
 
         Assert.Equal(new[] { "Unlocked", "Unlocked", "Locked" }, scene.levels.Select(l => l.unLook.sprite.name));
         Assert.Equal(new[] { "Number1", "Number2", "Number3" }, scene.levels.Select(l => l.levelSprite.sprite1.sprite.name));
@@ -102,13 +99,17 @@ public class MenuTests
         Assert.True(scene.loading.gameObject.activeInHierarchy);
         Assert.True(Boot.RunUntil(() => scene.ui.UIGamePlay.activeSelf));
         MissionActivator first = scene.mission;
+        Assert.Empty(Object.FindObjectsOfType<TruckShop>());
         scene.ui.HomeButton();
         scene.ui.PlayButton();
         scene.ui.SelectCharacter(1);
-        scene.ShowMap();
+        scene.Step(Boot.Frame);
+        Assert.True(scene.map.activeSelf);
         scene.levels[1].OnPointerClick(null);
         Assert.True(first == null);
         Assert.True(Boot.RunUntil(() => scene.ui.missionText.text == "Mission 02"));
+        // Mission 2 spawns its own data: the shop truck.
+        Assert.Single(Object.FindObjectsOfType<TruckShop>());
         Assert.Equal(0, restarts);
         scene.levels[1].OnPointerClick(null);
         Assert.Equal(1, restarts);
@@ -121,9 +122,6 @@ public class MenuTests
     public void J19_PauseResumeHomeReplayNextAndBackToMap()
     {
         GameScene scene = Boot.StartMission();
-        MapManager data = Object.FindObjectOfType<MapManager>();
-        data.missionTextAssets.Add(data.missionTextAssets[0]);
-        data.missionTextAssets.Add(data.missionTextAssets[0]);
         Transform player = GameManager.Instance.playerTranform;
         CharacterController control = player.GetComponent<CharacterController>();
 
@@ -153,40 +151,32 @@ public class MenuTests
         scene.Run(3f);
         Assert.False(player.gameObject.activeSelf);
 
-        // Play again until the game is over, then replay from the start.
+        // Play again: victory, next mission, back to the map, and the last mission, on the jungle
+        // map, whose huts replace the city's houses; it hides Next.
         scene.ui.PlayButton();
         scene.ui.SelectCharacter(1);
         player = GameManager.Instance.playerTranform;
-        scene.ShowMap();
+        scene.Step(Boot.Frame);
         scene.levels[0].OnPointerClick(null);
         Assert.True(Boot.RunUntil(() => scene.ui.UIGamePlay.activeSelf));
         Assert.Equal("x3", scene.ui.textLive.text);
-        player.position = new Vector3(14f, player.position.y, 0f);
-        Assert.True(Boot.RunUntil(() => Object.FindObjectsOfType<EnemyGun>().Length == 2));
-        for (int i = 0; i < 3; i++) Boot.Kill(player);
-        scene.ads.ExitClick();
-        Assert.True(Boot.RunUntil(() => StateManager.Instance.gameState == GAME_STATE.GAMEOVER));
-        scene.ui.ReplayButton();
-        Assert.True(Boot.RunUntil(() => scene.ui.UIGamePlay.activeSelf));
-        Assert.Equal(-6f, player.position.x, 3);
-        Assert.Equal("x3", scene.ui.textLive.text);
-        Assert.Single(Object.FindObjectsOfType<GroupObstacles>());
-        player.position = new Vector3(14f, player.position.y, 0f);
-        Assert.True(Boot.RunUntil(() => Object.FindObjectsOfType<EnemyGun>().Length == 2));
-
-        // Victory, next mission, back to the map, and the last mission hides Next.
         Boot.Win(scene);
         scene.ui.NextButton();
         Assert.True(Boot.RunUntil(() => scene.ui.missionText.text == "Mission 02"));
         Assert.True(player.gameObject.activeSelf);
+        GameObject[] houses = Object.FindObjectsOfType<PoolIdentify>().Where(p => p.name == "House(Clone)").Select(p => p.gameObject).ToArray();
+        Assert.Equal(2, houses.Length);
         Boot.Win(scene);
         scene.ui.BackToMapButton();
         Assert.Equal(GAME_STATE.HOME, StateManager.Instance.gameState);
         Assert.False(scene.ui.UIVictory.activeSelf);
-        scene.ShowMap();
+        scene.Step(Boot.Frame);
+        Assert.True(scene.map.activeSelf);
         Assert.Equal("Unlocked", scene.levels[2].unLook.sprite.name);
         scene.levels[2].OnPointerClick(null);
         Assert.True(Boot.RunUntil(() => scene.ui.missionText.text == "Mission 03"));
+        Assert.All(houses, h => Assert.True(h == null));
+        Assert.Equal(new[] { "Hut(Clone)", "Hut(Clone)" }, Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.name == "Sprite").Select(r => r.transform.parent.name));
         Boot.Win(scene);
         Assert.True(scene.ui.nextButton.activeSelf);
         scene.ui.NextButton();

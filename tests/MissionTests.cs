@@ -34,17 +34,6 @@ public class MissionTests
         Assert.Equal(2, map.GetListObject(TagManagers.EnemyTag).Count);
         Assert.Empty(All<EnemyGun>());
         Assert.Empty(Host.Errors);
-
-        // Houses load once per map; a change of map destroys the old map's house pools.
-        ResouresManager resources = Object.FindObjectOfType<ResouresManager>();
-        Resources.Register("Prefabs/Houses/" + Map.City + "/Hut", new GameObject("Hut"));
-        resources.InitialResource(Map.City);
-        Assert.Null(resources.GetWall("Hut"));
-        Resources.Register("Prefabs/Houses/" + Map.Jungle + "/Hut", new GameObject("Hut"));
-        resources.InitialResource(Map.Jungle);
-        scene.Step(Boot.Frame);
-        Assert.Empty(All<SpriteRenderer>().Where(r => r.name == "Sprite"));
-        Assert.Equal("Hut", resources.GetWall("Hut").name);
     }
 
     [Fact]
@@ -53,16 +42,16 @@ public class MissionTests
         GameScene scene = Boot.StartMission();
         MapManager map = Object.FindObjectOfType<MapManager>();
 
-        map.LoadData(2);
+        map.LoadData(4);
         Assert.Contains("Can not load asset data!", Host.Errors);
 
         map.missionTextAssets.Add(new TextAsset("{\"listTagsJson\":[\"{\\\"listObjJsons\\\":[\\\"{\\\\\\\"name\\\\\\\":\\\\\\\"Tank\\\\\\\",\\\\\\\"postion\\\\\\\":{\\\\\\\"x\\\\\\\":1,\\\\\\\"y\\\\\\\":0,\\\\\\\"z\\\\\\\":0}}\\\"],\\\"tag\\\":\\\"Obstacle\\\"}\"]}"));
-        map.LoadData(2);
+        map.LoadData(4);
         Assert.ThrowsAny<System.Exception>(() => map.ActiveMissionMap());
         Assert.Contains("Tank gameobject can not exit to load from resource", Host.Errors);
 
         map.missionTextAssets.Add(new TextAsset("{\"listTagsJson\":[]}"));
-        map.LoadData(3);
+        map.LoadData(5);
         map.ActiveMissionMap();
         Assert.Contains("Warning: Data not load anything!", Debug.Logs);
     }

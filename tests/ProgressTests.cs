@@ -52,6 +52,8 @@ public class ProgressTests
         Assert.Equal(2f, serviceDead - dead, 1);
         Assert.Equal(scene.cameraMove.posRespawn.position, player.position);
         Assert.True(player.GetComponent<HealthController>().isProtected);
+        Assert.True(player.GetComponent<Animator>().GetBool(HashIDs.Instance.ShieldActiveBool));
+        player.GetComponent<HealthController>().CurrentHealth -= 3;
         Assert.Equal(10, player.GetComponent<HealthController>().CurrentHealth);
         Assert.Equal("x2", scene.ui.textLive.text);
         scene.Run(3.1f);
@@ -164,7 +166,7 @@ public class ProgressTests
 
         // A lower score on a cleared mission keeps its best and unlocks nothing more.
         scene.ui.BackToMapButton();
-        scene.ShowMap();
+        scene.Step(Boot.Frame);
         scene.levels[0].OnPointerClick(null);
         Assert.True(Boot.RunUntil(() => scene.ui.UIGamePlay.activeSelf));
         Boot.Win(scene);
@@ -174,7 +176,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void ReviveOfferRunsOutHomeCancelsGameOverAndANewGameOffersAgain()
+    public void ReviveOfferRunsOutHomeCancelsGameOverAndANewGameOffersAgainThenReplays()
     {
         GameScene scene = Boot.StartMission();
         Transform player = GameManager.Instance.playerTranform;
@@ -193,7 +195,7 @@ public class ProgressTests
         scene.ui.PlayButton();
         scene.ui.SelectCharacter(1);
         player = GameManager.Instance.playerTranform;
-        scene.ShowMap();
+        scene.Step(Boot.Frame);
         scene.levels[0].OnPointerClick(null);
         Assert.True(Boot.RunUntil(() => !scene.loading.gameObject.activeInHierarchy));
         for (int i = 0; i < 3; i++) Boot.Kill(player);
@@ -201,6 +203,15 @@ public class ProgressTests
         scene.ads.ExitClick();
         Assert.True(Boot.RunUntil(() => StateManager.Instance.gameState == GAME_STATE.GAMEOVER));
         Assert.False(scene.ui.GetComponent<Animator>().GetBool(HashIDs.Instance.UIHighScore));
+
+        // Replay starts the mission over: the player at the start, lives back, data spawned anew.
+        scene.ui.ReplayButton();
+        Assert.True(Boot.RunUntil(() => scene.ui.UIGamePlay.activeSelf));
+        Assert.Equal(-6f, player.position.x, 3);
+        Assert.Equal("x3", scene.ui.textLive.text);
+        Assert.Single(Object.FindObjectsOfType<GroupObstacles>());
+        player.position = new Vector3(14f, player.position.y, 0f);
+        Assert.True(Boot.RunUntil(() => Object.FindObjectsOfType<EnemyGun>().Length == 2));
         Assert.Empty(Host.Errors);
     }
 }

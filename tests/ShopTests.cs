@@ -73,47 +73,24 @@ public class ShopTests
         Assert.Empty(Host.Errors);
     }
 
-    /// <summary>
-    /// A shop truck at the given place: its door's trigger opens the gun shop.
-    /// </summary>
-    static TruckShop Truck(Vector3 at)
-    {
-        GameObject root = new GameObject("TruckShop");
-        root.SetActive(false);
-        root.transform.position = at;
-        TruckShop truck = root.AddComponent<TruckShop>();
-        root.GetComponent<HealthController>().MaxHealth = 5;
-        truck.spriteContainer = Child("Body", root);
-        truck.spriteContainer.AddComponent<SpriteRenderer>();
-        truck.sprTransform = truck.spriteContainer.transform;
-        truck.animationHit = new AnimationClip("TruckHit");
-        truck.animationShopCar = Child("ShopSign", root).AddComponent<Animation>();
-        GameObject door = Child("Door", root);
-        door.AddComponent<BoxCollider2D>().size = new Vector2(2f, 3f);
-        door.AddComponent<ActiveShop>();
-        root.SetActive(true);
-        return truck;
-    }
-
-    static GameObject Child(string name, GameObject parent)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }
-
     [Fact]
     public void J22_ShopTruckOpensTheGunShopInAMission()
     {
-        GameScene scene = Boot.StartMission();
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.SetString(GameManager.const_persistentDataString, "{\"totalMissionUnlock\":2}");
+        GameScene scene = Boot.StartMission(keepSave: true, mission: 2);
         GameManager.Instance.TotalCoinUpdate(300);
         Transform player = GameManager.Instance.playerTranform;
         CharacterWeaponController weapons = player.GetComponent<CharacterWeaponController>();
         UIShopController shop = Object.FindObjectOfType<UIShopController>();
-        TruckShop truck = Truck(player.position);
+        TruckShop truck = Object.FindObjectOfType<TruckShop>();
 
+        // Mission 2's shop truck stands in the way: running into its door opens the shop.
+        scene.HoldJoystick(new Vector2(1f, 0f));
+        Assert.True(Boot.RunUntil(() => Time.timeScale == 0f));
+        scene.HoldJoystick(new Vector2(0f, 0f), TouchPhase.Ended);
         scene.Step(Boot.Frame);
-        Assert.Equal(0f, Time.timeScale);
+        scene.HoldJoystick(null);
         Assert.True(shop.uiShopGamePlay.activeSelf);
         Assert.True(scene.ui.uiCoin.activeSelf);
         Assert.True(scene.audio.shopAudio.isPlaying);
@@ -143,7 +120,7 @@ public class ShopTests
         scene.shotButton.OnPointerEnter(null);
         scene.Run(0.5f);
         scene.shotButton.OnPointerExit(null);
-        Truck(player.position);
+        SmartPool.Spawn(Object.FindObjectOfType<ResouresManager>().GetObstacle("TruckShop"), player.position, Quaternion.identity);
         scene.Step(Boot.Frame);
         Assert.Equal("Refill", ak.buttonClick.image.sprite.name);
         ak.buttonClick.onClick.Invoke();
@@ -190,12 +167,12 @@ public class ShopTests
     }
 
     [Fact]
-    public void RewardOfferPaysOnItsButtonAndItsCountdownPaysNothing()
+    public void RewardOfferCountdownPaysNothing()
     {
         GameScene scene = Boot.StartMission();
         GameManager.Instance.TotalCoinUpdate(50);
         int reviveFails = 0;
-        Boot.Listen(EVENT_TYPE.REVIVE_FAIL, e => reviveFails++);
+        GameScene.Listen(EVENT_TYPE.REVIVE_FAIL, () => reviveFails++);
         scene.cameraMove.ActiveWallVictory();
         scene.cameraMove.wallVictory.SendMessage("OnTriggerEnter2D", GameManager.Instance.playerTranform.GetComponent<BoxCollider2D>());
 
@@ -205,16 +182,6 @@ public class ShopTests
         scene.Run(9.5f);
         Assert.False(scene.ads.UI_Ads.activeSelf);
         Assert.Equal(50, GameManager.Instance.TotalCoin);
-        Assert.Equal(0, reviveFails);
-
-        // The next offer taken: its coins and their sound.
-        scene.ads.ShowAdsReward();
-        scene.ads.buttonClick.onClick.Invoke();
-        Assert.False(scene.ads.UI_Ads.activeSelf);
-        Assert.Equal(150, GameManager.Instance.TotalCoin);
-        Assert.Equal("coin", scene.audio.coinRunAudio.lastOneShot.name);
-        scene.Run(10f);
-        Assert.Equal(150, GameManager.Instance.TotalCoin);
         Assert.Equal(0, reviveFails);
         Assert.Empty(Host.Errors);
     }

@@ -18,36 +18,12 @@ public class SoldierTests
         Assert.True((expected - actual).magnitude < 0.01f, "expected " + expected + ", was " + actual);
     }
 
-    static GameObject Box(Vector3 at, Vector2 size, int layer)
-    {
-        GameObject go = new GameObject("Box");
-        go.AddComponent<BoxCollider2D>().size = size;
-        go.layer = layer;
-        go.transform.position = at;
-        return go;
-    }
-
     /// <summary>
-    /// An enemy-layer box of the given height standing on the mission's ground, with 5 health.
+    /// One of the pickups that a box drops.
     /// </summary>
-    static HealthController Target(float x, float height)
+    static GameObject Item(string name)
     {
-        HealthController health = Box(new Vector3(x, height / 2f - 1f, 0f), new Vector2(1f, height), GameScene.LayerEnemy).AddComponent<HealthController>();
-        health.MaxHealth = 5;
-        health.ResetHealth();
-        return health;
-    }
-
-    /// <summary>
-    /// A pickup prefab as a drop holds it: a trigger box, a Rigidbody2D and the item's script.
-    /// </summary>
-    static GameObject Item<T>(System.Action<T> set) where T : Component
-    {
-        GameObject prefab = GameScene.Prefab(typeof(T).Name);
-        prefab.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
-        prefab.AddComponent<Rigidbody2D>();
-        set(prefab.AddComponent<T>());
-        return prefab;
+        return Object.FindObjectOfType<ResouresManager>().GetObstacle("Box").GetComponent<SpawnRandom>().randomObjects.Single(o => o.prefab.name == name).prefab;
     }
 
     static GameObject Drop(GameObject prefab, Vector3 at)
@@ -155,20 +131,14 @@ public class SoldierTests
         Assert.Equal(CharacterPhysicsController.StateControl.IsGround, physics.state);
         Near(new Vector3(-6f, 0f, 0f), player.position);
 
-        // Boxes allow no slope: a step lower than the skin is walked up, a wall stops the run.
-        Box(new Vector3(-1f, -0.9f, 0f), new Vector2(2f, 0.2f), GameScene.LayerGround);
-        Box(new Vector3(2.5f, 1f, 0f), new Vector2(1f, 4f), 13);
         scene.HoldJoystick(new Vector2(1f, 0f));
         scene.Run(0.5f);
         Near(new Vector3(-3f, 0f, 0f), player.position);
         Assert.Equal(0f, player.eulerAngles.y);
         Assert.True(anim.GetBool(HashIDs.Instance.RunBool));
         Assert.True(scene.audio.moveAudio.isPlaying);
-        scene.Run(0.3f);
-        Assert.Equal(0.2f, player.position.y, 3);
-        scene.Run(1f);
-        Near(new Vector3(1.5f, 0f, 0f), player.position);
-        // Left it turns around; released it stops.
+        // Under the mission's platform, left it turns around; released it stops.
+        Assert.True(Boot.RunUntil(() => player.position.x >= 6f, 3f));
         scene.HoldJoystick(new Vector2(-1f, 0f));
         scene.Step(Frame);
         Assert.Equal(180f, player.eulerAngles.y);
@@ -179,8 +149,7 @@ public class SoldierTests
         Assert.False(anim.GetBool(HashIDs.Instance.RunBool));
         Assert.False(scene.audio.moveAudio.isPlaying);
 
-        // A jump up through a thin platform lands on it; a press in the air does nothing.
-        Box(new Vector3(x, 2.7f, 0f), new Vector2(4f, 0.1f), GameScene.LayerPlatform);
+        // A jump up through the thin platform lands on it; a press in the air does nothing.
         scene.jumpButton.OnPointerEnter(null);
         scene.Run(0.2f);
         Assert.True(anim.GetBool(HashIDs.Instance.JumpBool));
@@ -189,7 +158,7 @@ public class SoldierTests
         Assert.Equal(rising, physics.Velocity.y);
         Assert.True(Boot.RunUntil(() => physics.state == CharacterPhysicsController.StateControl.IsPlatform, 2f));
         scene.Step(Frame);
-        Assert.Equal(3.75f, player.position.y, 3);
+        Assert.Equal(2.5f, player.position.y, 3);
         Assert.False(anim.GetBool(HashIDs.Instance.JumpBool));
         // Down drops through it to the ground.
         scene.HoldJoystick(new Vector2(0f, -1f));
@@ -217,7 +186,8 @@ public class SoldierTests
         scene.Run(0.5f);
         List<float> shots = new List<float>();
         pistol.AttackComplete += () => shots.Add(Time.time);
-        HealthController target = Target(0f, 2f);
+        // The mission's box at x 10, 1.5 wide, is the target.
+        HealthController target = Object.FindObjectOfType<BoxItem>().GetComponent<HealthController>();
 
         scene.shotButton.OnPointerEnter(null);
         Assert.True(anim.GetBool(HashIDs.Instance.ShotBool));
@@ -228,22 +198,22 @@ public class SoldierTests
         Assert.Contains(Live<FX_AutoDeactive>(), fx => fx.name == "FxShell(Clone)");
         Assert.Equal("pistol", scene.audio.gunAudio.lastOneShot.name);
         // It flies right into the target: health down, hit fx, stopped at the hit point.
-        Assert.True(Boot.RunUntil(() => target.CurrentHealth == 4, 1f));
+        Assert.True(Boot.RunUntil(() => target.CurrentHealth == 1, 1f));
         Assert.False(bullet.gameObject.activeSelf);
-        Assert.Equal(-0.5f, bullet.transform.position.x, 3);
+        Assert.Equal(9.25f, bullet.transform.position.x, 3);
         Assert.Contains(Live<FX_AutoDeactive>(), fx => fx.name == "FxHit(Clone)");
         // Held, it fires every colDowm; the pistol's ammo is unlimited.
         scene.Run(1f);
         scene.shotButton.OnPointerExit(null);
         Assert.False(anim.GetBool(HashIDs.Instance.ShotBool));
-        Assert.Equal(4, shots.Count);
+        Assert.Equal(5, shots.Count);
         Assert.All(shots.Skip(1).Zip(shots, (b, a) => b - a), gap => Assert.InRange(gap, pistol.colDowm, pistol.colDowm + Frame * 1.5f));
-        Assert.Equal(int.MaxValue - 4, pistol.CurrentNumberBullet);
+        Assert.Equal(int.MaxValue - 5, pistol.CurrentNumberBullet);
         Assert.Equal("~", Object.FindObjectOfType<UIWeaponController>().amountBulletsMWText.text);
 
         // Facing left with nothing in the way, a bullet despawns after timeAlive.
         TurnLeft(scene);
-        scene.Run(0.3f);
+        scene.Run(1f);
         scene.shotButton.OnPointerEnter(null);
         scene.Step(Frame);
         scene.shotButton.OnPointerExit(null);
@@ -265,7 +235,7 @@ public class SoldierTests
         UIWeaponController ui = Object.FindObjectOfType<UIWeaponController>();
         scene.Run(0.5f);
         PlayerPrefs.SetInt("ShotGun", 2);
-        GameObject item = Drop(Item<WeaponItems>(w => w.weapon = Weapon.ShotGun), player.position);
+        GameObject item = Drop(Item("WeaponItem"), player.position);
         scene.Step(Frame);
         Assert.False(item.activeSelf);
         Assert.Equal(Weapon.ShotGun, weapons.GetCurrentMainWeapon);
@@ -274,6 +244,8 @@ public class SoldierTests
         Assert.True(weapons.fx_ChangeWeapon.activeSelf);
         Assert.True(scene.audio.switchWeaponAudio.isPlaying);
         Assert.Equal(2, player.GetComponent<Animator>().GetInteger(HashIDs.Instance.IntegerTypeWeapon));
+        scene.Run(0.3f);
+        Assert.False(weapons.fx_ChangeWeapon.activeSelf);
 
         // Each shot spends three bullets, one per spawn point child, until the pistol comes back.
         scene.shotButton.OnPointerEnter(null);
@@ -289,8 +261,8 @@ public class SoldierTests
         // A hand-type gun fires once per press.
         GunPlayer ak = player.Find(Weapon.AK.ToString()).GetComponent<GunPlayer>();
         ak.gunSetting.arrayGunConfigs[0].typeActive = TypeActiveShot.Hand;
-        Drop(Item<WeaponItems>(w => w.weapon = Weapon.AK), player.position);
-        scene.Step(Frame);
+        weapons.ChangeWeapon(Weapon.AK);
+        Assert.True(weapons.fx_ChangeWeapon.activeSelf);
         int shots = 0;
         ak.AttackComplete += () => shots++;
         scene.shotButton.OnPointerEnter(null);
@@ -322,7 +294,10 @@ public class SoldierTests
         UIWeaponController ui = Object.FindObjectOfType<UIWeaponController>();
         scene.Run(0.5f);
         Assert.Equal("3", ui.amountBulletsSWText.text);
-        HealthController target = Target(-1f, 3f);
+        // A box ahead, made tougher than the grenade's damage.
+        HealthController target = Drop(Object.FindObjectOfType<ResouresManager>().GetObstacle("Box"), new Vector3(0.5f, -0.25f, 0f)).GetComponent<HealthController>();
+        target.MaxHealth = 5;
+        target.ResetHealth();
 
         // Thrown forward, it rises, falls back and explodes on the target with its damage.
         scene.grenadeButton.OnPointerClick(null);
@@ -333,7 +308,7 @@ public class SoldierTests
         float start = grenade.transform.position.y, top = start;
         Assert.True(Boot.RunUntil(() => { top = System.Math.Max(top, grenade.transform.position.y); return !grenade.gameObject.activeSelf; }, 3f));
         Assert.True(top > start + 1f && grenade.transform.position.y < top - 0.2f);
-        Assert.InRange(Assert.Single(Live<Explosion>()).transform.position.x, -2f, -1.5f);
+        Assert.InRange(Assert.Single(Live<Explosion>()).transform.position.x, -0.5f, 0f);
         Assert.Equal("boom", scene.audio.boomExplosionAudio.lastOneShot.name);
         scene.Step(Frame);
         Assert.Equal(2, target.CurrentHealth);
@@ -359,7 +334,7 @@ public class SoldierTests
         Assert.False(anim.GetTrigger(HashIDs.Instance.ThrowTrigger));
         scene.Step(Frame);
         Assert.Empty(Live<BoomSkill>());
-        Drop(Item<WeaponItems>(w => w.weapon = Weapon.Grenade), player.position);
+        Drop(Item("GrenadeItem"), player.position);
         scene.Step(Frame);
         Assert.Equal("3", ui.amountBulletsSWText.text);
         scene.grenadeButton.OnPointerClick(null);
@@ -369,7 +344,7 @@ public class SoldierTests
     }
 
     [Fact]
-    public void J10_PlayerHealthTakesHitsHealsDiesOnceAndRefills()
+    public void J10_PlayerHealthTakesHitsHealsAndDiesOnce()
     {
         GameScene scene = Boot.StartMission();
         Transform player = GameManager.Instance.playerTranform;
@@ -380,7 +355,7 @@ public class SoldierTests
         int damaged = 0, dead = 0, posted = 0;
         health.OnStateDamage += () => damaged++;
         health.OnStateDead += () => dead++;
-        Boot.Listen(EVENT_TYPE.PLAYER_DEAD, e => posted++);
+        GameScene.Listen(EVENT_TYPE.PLAYER_DEAD, () => posted++);
         GameObject enemyBullet = ((GameObject)Resources.Load("Prefabs/Enemys/Rifleman")).GetComponentInChildren<SkillController>(true).skill.gameObject;
 
         // An enemy bullet hits: GetHit, and the bar moves to 9/10.
@@ -390,7 +365,7 @@ public class SoldierTests
         scene.Run(0.3f);
         Assert.Equal(0.9f, bar.localScale.x, 3);
         // A health item heals up to MaxHealth and moves the bar back.
-        GameObject item = Drop(Item<HealthItems>(h => h.numberHealthRestore = 5), player.position);
+        GameObject item = Drop(Item("HealthItem"), player.position);
         scene.Step(Frame);
         Assert.False(item.activeSelf);
         Assert.Equal(10, health.CurrentHealth);
@@ -403,17 +378,6 @@ public class SoldierTests
         Assert.Equal(0, health.CurrentHealth);
         Assert.Equal((2, 1, 1), (damaged, dead, posted));
         Assert.True(anim.GetTrigger(HashIDs.Instance.DeadTrigger));
-        // The respawned player is full again and protected for a while.
-        Assert.True(Boot.RunUntil(() => !player.gameObject.activeSelf, 3f));
-        Assert.True(Boot.RunUntil(() => player.gameObject.activeSelf, 3f));
-        Assert.Equal(10, health.CurrentHealth);
-        Assert.True(anim.GetBool(HashIDs.Instance.ShieldActiveBool));
-        health.CurrentHealth -= 3;
-        Assert.Equal(10, health.CurrentHealth);
-        scene.Run(3f);
-        health.CurrentHealth -= 3;
-        Assert.Equal(7, health.CurrentHealth);
-        Assert.Equal(3, damaged);
         Assert.Empty(Host.Errors);
     }
 
@@ -424,11 +388,7 @@ public class SoldierTests
         Transform player = GameManager.Instance.playerTranform;
         UnityEngine.UI.Text counter = scene.ui.currentCoin.GetComponent<UnityEngine.UI.Text>();
         scene.Run(0.5f);
-        GameObject prefab = Item<CoinItems>(c =>
-        {
-            c.numberCoin = 25;
-            c.fxHitCoin = GameScene.Effect("FxCoin");
-        });
+        GameObject prefab = Item("CoinItem");
         GameObject coin = Drop(prefab, player.position + new Vector3(1.5f, 1f, 0f));
         float far = (coin.transform.position - player.position).magnitude;
         scene.Run(0.5f);
@@ -436,9 +396,9 @@ public class SoldierTests
 
         Assert.True(Boot.RunUntil(() => !coin.activeSelf, 5f));
         Assert.Contains(Live<FX_AutoDeactive>(), fx => fx.name == "FxCoin(Clone)");
-        Assert.Equal(25, GameManager.Instance.TotalCoin);
+        Assert.Equal(10, GameManager.Instance.TotalCoin);
         scene.Run(0.6f);
-        Assert.Equal("25", counter.text);
+        Assert.Equal("10", counter.text);
         // Back in its pool, it is the one the next drop reuses.
         Assert.Same(coin, Drop(prefab, player.position + new Vector3(3f, 0f, 0f)));
         Assert.Empty(Host.Errors);

@@ -64,12 +64,12 @@ public class WorldTests
         late.SetActive(true);
         scene.ui.PlayButton();
         scene.ui.SelectCharacter(1);
-        scene.ShowMap();
+        scene.Step(Boot.Frame);
         scene.levels[0].OnPointerClick(null);
         Assert.True(Boot.RunUntil(() => scene.ui.UIGamePlay.activeSelf));
         GameManager.Instance.playerTranform.GetComponent<HealthController>().isProtected = true;
         int stageEnds = 0;
-        Boot.Listen(EVENT_TYPE.STAGE_END, e => stageEnds++);
+        GameScene.Listen(EVENT_TYPE.STAGE_END, () => stageEnds++);
 
         // Stages start hidden; each data enemy spawns once the camera passes its x less the range.
         Assert.Empty(All<StageEnemy>());
@@ -119,7 +119,7 @@ public class WorldTests
         // Home, then the same mission again: everything starts over.
         Release();
         scene.ui.HomeButton();
-        scene.ShowMap();
+        scene.Step(Boot.Frame);
         scene.levels[0].OnPointerClick(null);
         Assert.True(Boot.RunUntil(() => StateManager.Instance.gameState == GAME_STATE.GAMESTART && scene.ui.UIGamePlay.activeSelf));
         Assert.Empty(All<StageEnemy>());
@@ -204,20 +204,6 @@ public class WorldTests
         Assert.Empty(Host.Errors);
     }
 
-    static T Obstacle<T>(string name) where T : ObstacleController
-    {
-        GameObject go = GameScene.Prefab(name);
-        GameObject body = new GameObject("Body");
-        body.transform.SetParent(go.transform, false);
-        body.AddComponent<SpriteRenderer>();
-        T obstacle = go.AddComponent<T>();
-        obstacle.spriteContainer = go;
-        obstacle.animationHit = new AnimationClip(name + "Hit");
-        obstacle.fx_Explosion = GameScene.Effect("Fx" + name);
-        go.GetComponent<HealthController>().MaxHealth = 1;
-        return obstacle;
-    }
-
     [Fact]
     public void J13_ObstaclesBreakAndEffectsReturn()
     {
@@ -235,40 +221,38 @@ public class WorldTests
         scene.Run(0.25f);
         Assert.False(fx.activeSelf);
 
-        // A box drops a coin worth 5..39, never the zero-priority gun, and goes back to the pool.
-        BoxItem box = Obstacle<BoxItem>("Box");
-        box.postionSpawn = box.transform;
-        GameObject coin = GameScene.Prefab("Coin");
-        coin.AddComponent<Rigidbody2D>();
-        coin.AddComponent<CoinItems>().fxHitCoin = GameScene.Effect("FxCoin");
-        box.gameObject.AddComponent<SpawnRandom>().randomObjects = new[] { new ObjectSpawn { prefab = GameScene.Prefab("Gun"), priority = 0 }, new ObjectSpawn { prefab = coin, priority = 1 } };
-        GameObject boxed = SmartPool.Spawn(box.gameObject, new Vector3(2f, 0f, 0f), Quaternion.identity);
-        Kill(boxed.transform);
-        Assert.False(boxed.activeSelf);
-        CoinItems dropped = Assert.Single(All<CoinItems>());
-        Assert.Equal(2f, dropped.transform.position.x);
+        // A box drops one of its pickups where it stood and goes back to the pool; a coin drop is
+        // worth 5..39.
+        GameObject[] pickups = resources.GetObstacle("Box").GetComponent<SpawnRandom>().randomObjects.Select(o => o.prefab).ToArray();
+        CoinItems dropped = null;
+        for (int i = 0; i < 20 && dropped == null; i++)
+        {
+            GameObject boxed = SmartPool.Spawn(resources.GetObstacle("Box"), new Vector3(2f, -0.25f, 0f), Quaternion.identity);
+            Kill(boxed.transform);
+            Assert.False(boxed.activeSelf);
+            PoolIdentify drop = Assert.Single(All<PoolIdentify>(), p => p.transform.position.x == 2f && pickups.Any(o => p.name == o.name + "(Clone)"));
+            dropped = drop.GetComponent<CoinItems>();
+            SmartPool.Despawn(drop.gameObject);
+        }
         Assert.InRange(dropped.numberCoin, 5, 39);
 
-        // Metal barrels: the one with no ground under it dies once 2 s have passed.
-        MetrolObstacles metrol = Obstacle<MetrolObstacles>("Metrol");
-        metrol.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
-        metrol.layerMask = 1 << GameScene.LayerGround;
-        GameObject grounded = SmartPool.Spawn(metrol.gameObject, new Vector3(20f, -0.5f, 0f), Quaternion.identity);
-        GameObject floating = SmartPool.Spawn(metrol.gameObject, new Vector3(22f, 3f, 0f), Quaternion.identity);
+        // Metal drums: the one with no ground under it dies once 2 s have passed.
+        GameObject grounded = SmartPool.Spawn(resources.GetObstacle("Metrol"), new Vector3(20f, -0.25f, 0f), Quaternion.identity);
+        GameObject floating = SmartPool.Spawn(resources.GetObstacle("Metrol"), new Vector3(22f, 3f, 0f), Quaternion.identity);
         scene.Run(1.9f);
         Assert.True(floating.activeSelf);
         scene.Run(0.2f);
         Assert.False(floating.activeSelf);
         Assert.True(grounded.activeSelf);
 
-        // A truck's explosion hurts the barrel beside it, not the rifleman (not on its layers); the
-        // wreck flies off spinning and goes back after 2 s, the explosion after its timeLife.
-        TruckController truck = Obstacle<TruckController>("Truck");
-        truck.sprTransform = truck.transform.GetChild(0);
-        truck.fx_Explosion = GameScene.BuildExplosion(1 << GameScene.LayerObstacle).gameObject;
-        GameObject wreck = SmartPool.Spawn(truck.gameObject, new Vector3(12f, -0.5f, 0f), Quaternion.identity);
-        Assert.Same(barrel.gameObject, SmartPool.Spawn(resources.GetObstacle("Barrel"), new Vector3(13f, -0.5f, 0f), Quaternion.identity));
-        HealthController rifleman = SmartPool.Spawn(resources.GetEnemy("Rifleman"), new Vector3(11f, 0f, 0f), Quaternion.identity).GetComponent<HealthController>();
+        // A truck's explosion hurts the barrel and the rifleman beside it, not the player (not on
+        // its layers); the wreck flies off spinning and goes back after 2 s, the explosion after
+        // its timeLife.
+        HealthController player = GameManager.Instance.playerTranform.GetComponent<HealthController>();
+        player.transform.position = new Vector3(35.5f, 0f, 0f);
+        GameObject wreck = SmartPool.Spawn(resources.GetObstacle("Truck"), new Vector3(34f, 0f, 0f), Quaternion.identity);
+        Assert.Same(barrel.gameObject, SmartPool.Spawn(resources.GetObstacle("Barrel"), new Vector3(35f, -0.5f, 0f), Quaternion.identity));
+        HealthController rifleman = SmartPool.Spawn(resources.GetEnemy("Rifleman"), new Vector3(33f, 0f, 0f), Quaternion.identity).GetComponent<HealthController>();
         Kill(wreck.transform);
         Explosion explosion = Assert.Single(All<Explosion>());
         Assert.Equal(wreck.transform.position, GameObject.Find("FxExplosion(Clone)").transform.position);
@@ -276,7 +260,8 @@ public class WorldTests
         Assert.Equal("vehicle", scene.audio.vehicleExplosionAudio.lastOneShot.name);
         scene.Step(Boot.Frame);
         Assert.False(barrel.gameObject.activeSelf);
-        Assert.Equal(3, rifleman.CurrentHealth);
+        Assert.Equal(0, rifleman.CurrentHealth);
+        Assert.Equal(10, player.CurrentHealth);
         scene.Run(1f);
         Assert.False(explosion.gameObject.activeSelf);
         Assert.True(wreck.activeSelf);

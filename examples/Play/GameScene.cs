@@ -46,7 +46,9 @@ public class GameScene
         GameObject managers = Root("Managers");
         managers.AddComponent<ResouresManager>();
         MapManager mapManager = managers.AddComponent<MapManager>();
-        mapManager.missionTextAssets = new List<TextAsset> { new TextAsset(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Data", "Mission01.json"))) };
+        mapManager.missionTextAssets = new List<TextAsset>();
+        for (int i = 1; i <= 3; i++)
+            mapManager.missionTextAssets.Add(new TextAsset(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Data", "Mission" + i.ToString("00") + ".json"))));
         managers.SetActive(true);
         GameObject loadingRoot = scene.BuildUI();
         GameObject game = Root("GameManager");
@@ -388,17 +390,21 @@ public class GameScene
 
     /// <summary>
     /// Registers what the scripts load from Resources: the characters, the enemies, obstacles and
-    /// houses a mission's data names.
+    /// each map's houses that a mission's data names.
     /// </summary>
     static void RegisterResources()
     {
         foreach (Characters character in new[] { Characters.Soldier, Characters.Ranger })
             Resources.Register("Characters/" + character, BuildCharacter(character.ToString()));
         Resources.Register("Prefabs/Enemys/Rifleman", BuildEnemy("Rifleman", EVENT_TYPE.ENEMY_DEAD));
-        Resources.Register("Prefabs/Obstacles/Barrel", BuildBarrel());
-        GameObject house = new GameObject("House");
-        Node("Sprite", house.transform).AddComponent<SpriteRenderer>().sprite = Blank("House");
-        Resources.Register("Prefabs/Houses/" + Map.City + "/House", house);
+        foreach (GameObject obstacle in new[] { BuildBarrel(), BuildBox(), BuildMetrol(), BuildTruck(), BuildTruckShop() })
+            Resources.Register("Prefabs/Obstacles/" + obstacle.name, obstacle);
+        foreach ((Map map, string name) in new[] { (Map.City, "House"), (Map.Jungle, "Hut") })
+        {
+            GameObject house = new GameObject(name);
+            Node("Sprite", house.transform).AddComponent<SpriteRenderer>().sprite = Blank(name);
+            Resources.Register("Prefabs/Houses/" + map + "/" + name, house);
+        }
     }
 
     public static GameObject Prefab(string name)
@@ -481,6 +487,8 @@ public class GameScene
         physics.DefaultParameters = new ControllerParameters2D();
         CharacterWeaponController weapons = root.AddComponent<CharacterWeaponController>();
         weapons.fx_ChangeWeapon = Node("FxChangeWeapon", root.transform, false);
+        weapons.fx_ChangeWeapon.AddComponent<ParticleSystem>();
+        weapons.fx_ChangeWeapon.AddComponent<FX_AutoDeactive>();
         HealthController health = root.AddComponent<HealthController>();
         health.MaxHealth = 10;
         health.typePostcastEvent = EVENT_TYPE.PLAYER_DEAD;
@@ -559,24 +567,99 @@ public class GameScene
         return root;
     }
 
+    /// <summary>
+    /// An obstacle on the obstacle layer standing on the ground: its box, its health, a sprite
+    /// that plays the hit clip, and the effect of its end.
+    /// </summary>
+    static T Obstacle<T>(string name, Vector2 size, int health) where T : ObstacleController
+    {
+        GameObject root = Prefab(name);
+        Box(root, size, LayerObstacle);
+        root.AddComponent<HealthController>().MaxHealth = health;
+        T obstacle = root.AddComponent<T>();
+        obstacle.spriteContainer = Node("Sprites", root.transform);
+        Node("Body", obstacle.spriteContainer.transform).AddComponent<SpriteRenderer>().sprite = Blank(name);
+        obstacle.animationHit = new AnimationClip(name + "Hit");
+        obstacle.fx_Explosion = Effect("Fx" + name);
+        return obstacle;
+    }
+
     static GameObject BuildBarrel()
     {
-        GameObject root = Prefab("Barrel");
-        Box(root, new Vector2(1f, 1f), LayerObstacle);
-        root.AddComponent<HealthController>().MaxHealth = 2;
-        GroupObstacles barrel = root.AddComponent<GroupObstacles>();
-        barrel.spriteContainer = Node("Sprites", root.transform);
-        Node("Body", barrel.spriteContainer.transform).AddComponent<SpriteRenderer>().sprite = Blank("Barrel");
-        barrel.animationHit = new AnimationClip("BarrelHit");
-        barrel.fx_Explosion = Effect("FxBarrel");
-        return root;
+        return Obstacle<GroupObstacles>("Barrel", new Vector2(1f, 1f), 2).gameObject;
+    }
+
+    /// <summary>
+    /// A pickup as a drop holds it: a small box the player walks into and the item's script.
+    /// </summary>
+    static GameObject Pickup<T>(string name, System.Action<T> set) where T : Component
+    {
+        GameObject prefab = Prefab(name);
+        prefab.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+        set(prefab.AddComponent<T>());
+        return prefab;
+    }
+
+    /// <summary>
+    /// A box that drops one pickup where it stood: a coin most often, then health, a shotgun or
+    /// grenades.
+    /// </summary>
+    static GameObject BuildBox()
+    {
+        BoxItem box = Obstacle<BoxItem>("Box", new Vector2(1.5f, 1.5f), 2);
+        box.postionSpawn = box.transform;
+        GameObject coin = Pickup<CoinItems>("CoinItem", c => c.fxHitCoin = Effect("FxCoin"));
+        coin.AddComponent<Rigidbody2D>();
+        box.gameObject.AddComponent<SpawnRandom>().randomObjects = new[]
+        {
+            new ObjectSpawn { prefab = coin, priority = 4 },
+            new ObjectSpawn { prefab = Pickup<HealthItems>("HealthItem", h => h.numberHealthRestore = 5), priority = 2 },
+            new ObjectSpawn { prefab = Pickup<WeaponItems>("WeaponItem", w => w.weapon = Weapon.ShotGun), priority = 1 },
+            new ObjectSpawn { prefab = Pickup<WeaponItems>("GrenadeItem", w => w.weapon = Weapon.Grenade), priority = 1 }
+        };
+        return box.gameObject;
+    }
+
+    /// <summary>
+    /// A metal drum, which breaks once no ground holds it.
+    /// </summary>
+    static GameObject BuildMetrol()
+    {
+        MetrolObstacles metrol = Obstacle<MetrolObstacles>("Metrol", new Vector2(1f, 1.5f), 3);
+        metrol.layerMask = Mask(LayerGround);
+        return metrol.gameObject;
+    }
+
+    /// <summary>
+    /// A truck whose end is an explosion; its body is the wreck that flies off.
+    /// </summary>
+    static GameObject BuildTruck()
+    {
+        TruckController truck = Obstacle<TruckController>("Truck", new Vector2(3f, 2f), 3);
+        truck.sprTransform = truck.spriteContainer.transform;
+        truck.fx_Explosion = BuildExplosion(Mask(LayerEnemy, LayerObstacle)).gameObject;
+        return truck.gameObject;
+    }
+
+    /// <summary>
+    /// The shop truck: its sign, and its door, which opens the gun shop to the player.
+    /// </summary>
+    static GameObject BuildTruckShop()
+    {
+        TruckShop truck = Obstacle<TruckShop>("TruckShop", new Vector2(3f, 2f), 5);
+        truck.sprTransform = truck.spriteContainer.transform;
+        truck.fx_Explosion = null;
+        truck.animationShopCar = Node("ShopSign", truck.transform).AddComponent<Animation>();
+        Box(Node("Door", truck.transform), new Vector2(2f, 3f), 0).gameObject.AddComponent<ActiveShop>();
+        return truck.gameObject;
     }
     #endregion
 
     #region Mission
     /// <summary>
-    /// Builds a mission scene when the game loads it: the ground, one enemy stage and the
-    /// MissionActivator, which reads the mission's data and spawns the rest.
+    /// Builds a mission scene when the game loads it: the ground, a platform, one enemy stage and
+    /// the MissionActivator, which reads the mission's data and spawns the rest. Mission 3 is
+    /// on the jungle map.
     /// </summary>
     void OnSceneLoaded(UnityEngine.SceneManagement.Scene loaded, LoadSceneMode mode)
     {
@@ -585,6 +668,10 @@ public class GameScene
         ground.tag = TagManagers.GroundTag;
         Box(ground, new Vector2(400f, 1f), LayerGround);
         ground.transform.position = new Vector3(150f, -1.5f, 0f);
+        GameObject platform = new GameObject("Platform");
+        platform.tag = TagManagers.PlatformTag;
+        Box(platform, new Vector2(4f, 0.1f), LayerPlatform);
+        platform.transform.position = new Vector3(6f, 1.45f, 0f);
 
         GameObject stage = Root("Stage");
         stage.transform.position = new Vector3(40f, 0f, 0f);
@@ -600,7 +687,7 @@ public class GameScene
 
         GameObject activator = Root("MissionActivator");
         mission = activator.AddComponent<MissionActivator>();
-        mission.currentMap = Map.City;
+        mission.currentMap = loaded.name == "Mission03" ? Map.Jungle : Map.City;
         activator.SetActive(true);
     }
     #endregion
@@ -710,22 +797,17 @@ public class GameScene
     }
 
     /// <summary>
-    /// The UI animator's "gameplay" clip hides the mission map.
+    /// The UI animator's "gameplay" clip hides the mission map, its "selectMap" clip shows it.
     /// </summary>
     void PlayUIAnimator()
     {
         Animator anim = ui.GetComponent<Animator>();
-        if (!anim.GetTrigger(HashIDs.Instance.UIGamePlayTrigger)) return;
-        anim.ResetTrigger(HashIDs.Instance.UIGamePlayTrigger);
-        map.SetActive(false);
-    }
-
-    /// <summary>
-    /// What the UI animator's "selectMap" clip shows: the mission map.
-    /// </summary>
-    public void ShowMap()
-    {
-        map.SetActive(true);
+        foreach ((int trigger, bool show) in new[] { (HashIDs.Instance.UIGamePlayTrigger, false), (HashIDs.Instance.UISelectMapTrigger, true) })
+        {
+            if (!anim.GetTrigger(trigger)) continue;
+            anim.ResetTrigger(trigger);
+            map.SetActive(show);
+        }
     }
 
     /// <summary>

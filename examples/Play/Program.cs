@@ -23,15 +23,15 @@ public static class Program
         Transform player = GameManager.Instance.playerTranform;
         Console.WriteLine("character: " + player.name + " loaded, active " + player.gameObject.activeSelf + ", avatar " + scene.ui.avatar.sprite.name);
 
-        scene.ShowMap();
-        Console.WriteLine("map: missions unlocked " + GameManager.Instance.TotalLevelUnlock);
+        scene.Step(Frame);
+        Console.WriteLine("map: shown " + scene.map.activeSelf + ", missions unlocked " + GameManager.Instance.TotalLevelUnlock);
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += (loaded, mode) => Console.WriteLine("frame " + Host.Frame + ": " + loaded.name + " loaded, the host builds it");
         scene.levels[0].OnPointerClick(null);
         Console.WriteLine("frame " + Host.Frame + ": mission 1 clicked, loading screen " + scene.loading.gameObject.activeInHierarchy + ", mission " + GameManager.Instance.CurrentMission);
         RunUntil(() => scene.ui.UIGamePlay.activeSelf, 10f, null);
         Console.WriteLine("mission loaded: state " + StateManager.Instance.gameState + ", UI \"" + scene.ui.missionText.text + "\", score " + scene.ui.currentScore.GetComponent<UnityEngine.UI.Text>().text
             + ", coins " + scene.ui.currentCoin.GetComponent<UnityEngine.UI.Text>().text + ", lives " + scene.ui.textLive.text + ", health " + player.GetComponent<HealthController>().CurrentHealth);
-        Console.WriteLine("spawned: " + Count<GroupObstacles>() + " obstacle, " + Count<SpriteRenderer>(r => r.name == "Sprite") + " houses; player at " + Position(player));
+        Console.WriteLine("spawned: " + Count<ObstacleController>() + " obstacles, " + Count<SpriteRenderer>(r => r.name == "Sprite") + " houses; player at " + Position(player));
         scene.Run(0.5f);
         Console.WriteLine("player on the ground at " + Position(player) + ", state " + player.GetComponent<CharacterPhysicsController>().state);
 
@@ -56,6 +56,11 @@ public static class Program
             top = Math.Max(top, player.position.y);
         }
         Console.WriteLine("jump: rose to y " + top.ToString("0.00") + ", landed at " + Position(player) + ", " + player.GetComponent<CharacterPhysicsController>().state);
+        scene.HoldJoystick(new Vector2(0f, -1f));
+        scene.Step(Frame);
+        scene.HoldJoystick(null);
+        scene.Run(1f);
+        Console.WriteLine("down: dropped to " + Position(player) + ", " + player.GetComponent<CharacterPhysicsController>().state);
 
         int dead = 0;
         GameScene.Listen(EVENT_TYPE.ENEMY_DEAD, () =>
@@ -65,11 +70,18 @@ public static class Program
         });
         EnemyGun target = UnityEngine.Object.FindObjectsOfType<EnemyGun>().OrderBy(e => e.transform.position.x).First();
         HealthController targetHealth = target.GetComponent<HealthController>();
+        BoxItem box = UnityEngine.Object.FindObjectOfType<BoxItem>();
+        GameObject drop = null;
         scene.shotButton.OnPointerEnter(null);
         int health = targetHealth.CurrentHealth;
         for (int i = 0; i < 180 && dead == 0; i++)
         {
             scene.Step(Frame);
+            if (drop == null && !box.gameObject.activeSelf)
+            {
+                drop = box.GetComponent<SpawnRandom>().randomObjects.Select(o => GameObject.Find(o.prefab.name + "(Clone)")).First(g => g != null);
+                Console.WriteLine("shoot: the box in the way breaks and drops " + drop.name + " at x " + drop.transform.position.x);
+            }
             if (targetHealth.CurrentHealth != health)
             {
                 health = targetHealth.CurrentHealth;
@@ -77,6 +89,12 @@ public static class Program
             }
         }
         scene.shotButton.OnPointerExit(null);
+        scene.HoldJoystick(new Vector2(1f, 0f));
+        scene.Run(1f);
+        scene.HoldJoystick(new Vector2(0f, 0f), TouchPhase.Ended);
+        scene.Step(Frame);
+        scene.HoldJoystick(null);
+        Console.WriteLine("walk over the drop: player " + Position(player) + ", " + drop.name + " taken " + !drop.activeSelf + ", weapon " + player.GetComponent<CharacterWeaponController>().GetCurrentMainWeapon);
 
         scene.Run(2f);
         Console.WriteLine("end: state " + StateManager.Instance.gameState + ", player " + Position(player) + ", camera x " + scene.camera.transform.position.x.ToString("0.00")
