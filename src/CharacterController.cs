@@ -23,6 +23,8 @@ public class CharacterController : MonoBehaviour
     private bool canControl;
     private bool wasOnAir;
     private IEnumerator coroutineProtected;
+    private JoyStickManager joyStick;
+    private ButtonHandleEvent[] buttons;
 
     public bool CanControl
     {
@@ -40,7 +42,7 @@ public class CharacterController : MonoBehaviour
 
         // The joystick and the buttons live in the UI, which may be hidden when the player is made.
         UIManager uiManager = FindObjectOfType<UIManager>();
-        JoyStickManager joyStick = uiManager.joystickManager;
+        joyStick = uiManager.joystickManager;
         joyStick.HorizontalLeft += MoveLeft;
         joyStick.HorizontalRight += MoveRight;
         joyStick.NoneAsixHorizontal += StopMove;
@@ -54,7 +56,7 @@ public class CharacterController : MonoBehaviour
         joyStick.LeftDownAsix += AimDownForward;
         joyStick.DownAsix += DownPlatform;
 
-        ButtonHandleEvent[] buttons = uiManager.UIControl.GetComponentsInChildren<ButtonHandleEvent>(true);
+        buttons = uiManager.UIControl.GetComponentsInChildren<ButtonHandleEvent>(true);
         for (int i = 0; i < buttons.Length; i++)
         {
             switch (buttons[i].typeHanle)
@@ -70,6 +72,33 @@ public class CharacterController : MonoBehaviour
                     buttons[i].OnHandleEventClick += ThrowGrenade;
                     break;
             }
+        }
+    }
+
+    /// <summary>
+    /// Takes the handlers off the joystick and the buttons, which outlive a player that another
+    /// character replaces.
+    /// </summary>
+    void OnDestroy()
+    {
+        joyStick.HorizontalLeft -= MoveLeft;
+        joyStick.HorizontalRight -= MoveRight;
+        joyStick.NoneAsixHorizontal -= StopMove;
+        joyStick.NoneAsix -= StopMove;
+        joyStick.RightAxix -= AimForward;
+        joyStick.LeftAsix -= AimForward;
+        joyStick.RightUpAsix -= AimUpForward;
+        joyStick.LeftUpAsix -= AimUpForward;
+        joyStick.UpAsix -= AimUp;
+        joyStick.RightDownAsix -= AimDownForward;
+        joyStick.LeftDownAsix -= AimDownForward;
+        joyStick.DownAsix -= DownPlatform;
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            buttons[i].OnHandleEventEnter -= Jump;
+            buttons[i].OnHandleEventEnter -= ShotPress;
+            buttons[i].OnHandleEventExit -= ShotRelease;
+            buttons[i].OnHandleEventClick -= ThrowGrenade;
         }
     }
 

@@ -57,6 +57,17 @@ public class MenuTests
         player.GetComponent<HealthController>().CurrentHealth = 5;
         scene.Run(1f);
         Assert.Equal(0.5f, scene.ui.uiHealthController.transform.localScale.x, 3);
+        // Home, Play and another: only the new player hears the controls.
+        scene.ui.HomeButton();
+        scene.ui.PlayButton();
+        scene.ui.SelectCharacter(1);
+        player = GameManager.Instance.playerTranform;
+        scene.levels[0].OnPointerClick(null);
+        scene.Run(0.5f);
+        scene.jumpButton.OnPointerEnter(null);
+        scene.HoldJoystick(new Vector2(1f, 0f));
+        scene.Run(1f);
+        Assert.True(player.position.x > -5f);
         Assert.Empty(Host.Errors);
     }
 
