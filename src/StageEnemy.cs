@@ -49,8 +49,6 @@ public class StageEnemy : MonoBehaviour, IListener
         EventGame.Instance.AddListener(EVENT_TYPE.ENEMY_BASE_DEAD, this);
         EventGame.Instance.AddListener(EVENT_TYPE.GAME_RESTART, this);
         EventGame.Instance.AddListener(EVENT_TYPE.GAME_END, this);
-        // Unsubscribed in OnDisable.
-        StateManager.Instance.OnStageGameEnd += StopStage;
         spawnCorountine = SpawnNextTurn();
     }
 
@@ -182,6 +180,12 @@ public class StageEnemy : MonoBehaviour, IListener
         {
             StopStage();
         }
+    }
+
+    private void OnEnable()
+    {
+        // Unsubscribed in OnDisable.
+        StateManager.Instance.OnStageGameEnd += StopStage;
     }
 
     private void OnDisable()

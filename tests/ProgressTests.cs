@@ -86,6 +86,7 @@ public class ProgressTests
         Assert.False(scene.ads.UI_Ads.activeSelf);
         scene.Run(1.9f);
         Assert.Equal(GAME_STATE.GAMESTART, StateManager.Instance.gameState);
+        EventGame.Instance.PostNotification(EVENT_TYPE.STAGE_ACTIVE, null);
         scene.Run(0.2f);
         Assert.Equal(GAME_STATE.GAMEOVER, StateManager.Instance.gameState);
         Assert.Equal(40, GameManager.Instance.HightScore);
@@ -99,6 +100,8 @@ public class ProgressTests
         Assert.Empty(Object.FindObjectsOfType<GroupObstacles>());
         Assert.Empty(Object.FindObjectsOfType<EnemyGun>());
         Assert.Equal(0f, scene.camera.transform.position.x);
+        scene.Run(3f);
+        Assert.Empty(Object.FindObjectsOfType<EnemyGun>());
         Assert.Empty(Host.Errors);
     }
 
