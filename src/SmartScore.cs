@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// A number on a Text that counts up or down to its new value over timeCount seconds.
+/// A number on a Text that counts up or down to its new value over timeCount real seconds.
 /// </summary>
 [RequireComponent(typeof(Text))]
 public class SmartScore : MonoBehaviour
@@ -57,7 +57,7 @@ public class SmartScore : MonoBehaviour
         float speed = Mathf.Abs(value - displayValue) / timeCount;
         while (displayValue != value)
         {
-            displayValue = Mathf.MoveTowards(displayValue, value, speed * Time.deltaTime);
+            displayValue = Mathf.MoveTowards(displayValue, value, speed * Time.unscaledDeltaTime);
             Label.text = Mathf.RoundToInt(displayValue).ToString();
             yield return null;
         }

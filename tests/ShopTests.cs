@@ -128,6 +128,7 @@ public class ShopTests
         Assert.Equal("Full", ak.buttonClick.image.sprite.name);
         Assert.Equal("Buy", pistol.buttonClick.image.sprite.name);
         scene.Run(1f);
+        Assert.Equal("200", scene.ui.uiCoin.GetComponent<UICoin>().score.GetComponent<Text>().text);
         Assert.True(truck.animationShopCar.gameObject.activeSelf);
 
         shop.ExitShopGamePlay();

@@ -11,6 +11,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
+        public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
     }
@@ -41,6 +42,7 @@ namespace UnityEngine
             Frame++;
             SceneManager.ProcessPendingLoads();                          // (1)
             Time.deltaTime = deltaTime * Time.timeScale;                 // (2)
+            Time.unscaledDeltaTime = deltaTime;
             Time.time += Time.deltaTime;
             fixedAccumulator += Time.deltaTime;                          // (3)
             if (fixedAccumulator >= Time.fixedDeltaTime - 1e-5f)
@@ -78,7 +80,7 @@ namespace UnityEngine
             Errors.Clear();
             SceneManager.ResetState();
             Resources.Clear();
-            Time.time = 0f; Time.deltaTime = 0f; Time.timeScale = 1f; Time.fixedDeltaTime = 0.02f;
+            Time.time = 0f; Time.deltaTime = 0f; Time.unscaledDeltaTime = 0f; Time.timeScale = 1f; Time.fixedDeltaTime = 0.02f;
             fixedAccumulator = 0f;
             Frame = 0;
             Input.Reset();
