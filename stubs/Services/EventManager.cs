@@ -29,12 +29,6 @@ public static class EventManager
         listeners[eventName] = current + listener;
     }
 
-    public static void StopListening<T>(T eventName, Action listener)
-    {
-        if (listeners.TryGetValue(eventName, out Action current))
-            listeners[eventName] = current - listener;
-    }
-
     public static void TriggerEvent<T>(T eventName)
     {
         if (listeners.TryGetValue(eventName, out Action current))
@@ -44,7 +38,6 @@ public static class EventManager
     public static void IapConsumeStartListening(Action<int> listener) { iapConsume += listener; }
     public static void IapConsumeStopListening(Action<int> listener) { iapConsume -= listener; }
     public static void IapNoneConsumeStartListening(Action<int> listener) { iapNoneConsume += listener; }
-    public static void IapNoneConsumeStopListening(Action<int> listener) { iapNoneConsume -= listener; }
 
     /// <summary>A completed purchase of pack `order`, as the store would report it.</summary>
     public static void ReportPurchase(int order, bool consumable)

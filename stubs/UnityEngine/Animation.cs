@@ -36,10 +36,8 @@ namespace UnityEngine
         public void SetInteger(int id, int value) { ints[id] = value; }
         public void SetTrigger(string name) { triggers[StringToHash(name)] = true; }
         public void SetTrigger(int id) { triggers[id] = true; }
-        public void ResetTrigger(string name) { triggers.Remove(StringToHash(name)); }
         public void ResetTrigger(int id) { triggers.Remove(id); }
 
-        public bool GetBool(string name) => GetBool(StringToHash(name));
         public bool GetBool(int id) => bools.TryGetValue(id, out var v) && v;
         public int GetInteger(string name) => GetInteger(StringToHash(name));
         public int GetInteger(int id) => ints.TryGetValue(id, out var v) ? v : 0;
@@ -69,7 +67,6 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         public bool playAutomatically = true;
-        public bool isPlaying;
         public string lastPlayed;
         Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
 
@@ -82,7 +79,6 @@ namespace UnityEngine
                 return false;
             }
             lastPlayed = animation;
-            isPlaying = true;
             return true;
         }
     }

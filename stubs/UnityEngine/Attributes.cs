@@ -50,9 +50,6 @@ namespace UnityEngine
         public int order { get; set; }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
-
     public interface ISerializationCallbackReceiver
     {
         void OnBeforeSerialize();

@@ -67,12 +67,6 @@ namespace UnityEngine
             Input.EndFrame();                                            // (9)
         }
 
-        public static void Run(float seconds, float deltaTime = 1f / 60f)
-        {
-            int steps = (int)Math.Ceiling(seconds / deltaTime - 1e-4);
-            for (int i = 0; i < steps; i++) Step(deltaTime);
-        }
-
         public static void Reset()
         {
             foreach (var g in objects.ToArray()) MarkDestroyed(g);

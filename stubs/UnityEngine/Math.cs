@@ -227,7 +227,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random();
-        public static void InitState(int seed) { rng = new System.Random(seed); }
         // Both ends included.
         public static float Range(float min, float max)
         {

@@ -51,8 +51,8 @@ namespace UnityEngine
         public static void DeleteAll() { values.Clear(); }
     }
 
-    // Like Unity: fields only (public ones, non-public ones with [SerializeField]); no properties,
-    // no references to engine objects; null strings, arrays and lists are written empty.
+    // Like Unity: public fields only, no properties, no references to engine objects; null strings,
+    // arrays and lists are written empty.
     public static class JsonUtility
     {
         static readonly JsonSerializerOptions options = new JsonSerializerOptions
@@ -74,7 +74,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (!f.IsPublic) continue;
                     if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || typeof(Object).IsAssignableFrom(f.FieldType)
                         || typeof(Delegate).IsAssignableFrom(f.FieldType) || f.Name.Contains('<')) continue;
                     JsonPropertyInfo p = info.CreateJsonPropertyInfo(f.FieldType, f.Name);
@@ -103,9 +103,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
-        public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
+        public static int width { get; } = 1920;
+        public static int height { get; } = 1080;
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -124,24 +123,20 @@ namespace UnityEngine
         static Touch[] touches = new Touch[0];
         static Vector3 mouse;
         static bool mouseHeld, mouseHeldBefore;
-        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysBefore = new HashSet<KeyCode>();
 
         public static int touchCount => touches.Length;
         public static Touch GetTouch(int index) => touches[index];
         public static Vector3 mousePosition => mouse;
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseHeld && !mouseHeldBefore;
         public static bool GetMouseButtonUp(int button) => button == 0 && !mouseHeld && mouseHeldBefore;
-        public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !keysBefore.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => false;   // no keyboard here
 
         public static void SetTouches(params Touch[] touches) { Input.touches = touches ?? new Touch[0]; }
         public static void SetMouse(Vector3 position, bool held) { mouse = position; mouseHeld = held; }
-        public static void SetKey(KeyCode key, bool held) { if (held) keys.Add(key); else keys.Remove(key); }
 
         internal static void EndFrame()
         {
             mouseHeldBefore = mouseHeld;
-            keysBefore.Clear();
-            keysBefore.UnionWith(keys);
         }
 
         internal static void Reset()
@@ -149,8 +144,6 @@ namespace UnityEngine
             touches = new Touch[0];
             mouse = Vector3.zero;
             mouseHeld = mouseHeldBefore = false;
-            keys.Clear();
-            keysBefore.Clear();
         }
     }
 }

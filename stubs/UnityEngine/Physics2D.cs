@@ -27,7 +27,6 @@ namespace UnityEngine
     {
         public Vector2 point;
         public Vector2 normal;
-        public float distance;
         public Collider2D collider;
         public Transform transform => collider != null ? collider.transform : null;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
@@ -36,7 +35,7 @@ namespace UnityEngine
     public static class Physics2D
     {
         // Nearest enabled BoxCollider2D on an active object whose layer is in the mask.
-        // A ray starting inside a box hits it at distance 0 with the normal against the direction.
+        // A ray starting inside a box hits it at its origin with the normal against the direction.
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             var best = new RaycastHit2D();
@@ -63,7 +62,7 @@ namespace UnityEngine
                     else normal = new Vector2(0f, d.y > 0 ? -1f : 1f);
                     if (tIn >= bestT) continue;
                     bestT = tIn;
-                    best = new RaycastHit2D { point = origin + d * tIn, normal = normal, distance = tIn, collider = box };
+                    best = new RaycastHit2D { point = origin + d * tIn, normal = normal, collider = box };
                 }
             }
             return best;

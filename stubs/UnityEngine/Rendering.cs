@@ -53,7 +53,6 @@ namespace UnityEngine
     {
         readonly string content;
         public TextAsset(string text) { content = text; }
-        public string text => content;
         public override string ToString() => content;
     }
 
