@@ -11,6 +11,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
+        public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
     }
@@ -41,6 +42,7 @@ namespace UnityEngine
             Frame++;
             SceneManager.ProcessPendingLoads();                          // (1)
             Time.deltaTime = deltaTime * Time.timeScale;                 // (2)
+            Time.unscaledDeltaTime = deltaTime;
             Time.time += Time.deltaTime;
             fixedAccumulator += Time.deltaTime;                          // (3)
             if (fixedAccumulator >= Time.fixedDeltaTime - 1e-5f)
@@ -65,12 +67,6 @@ namespace UnityEngine
             Input.EndFrame();                                            // (9)
         }
 
-        public static void Run(float seconds, float deltaTime = 1f / 60f)
-        {
-            int steps = (int)Math.Ceiling(seconds / deltaTime - 1e-4);
-            for (int i = 0; i < steps; i++) Step(deltaTime);
-        }
-
         public static void Reset()
         {
             foreach (var g in objects.ToArray()) MarkDestroyed(g);
@@ -78,7 +74,7 @@ namespace UnityEngine
             Errors.Clear();
             SceneManager.ResetState();
             Resources.Clear();
-            Time.time = 0f; Time.deltaTime = 0f; Time.timeScale = 1f; Time.fixedDeltaTime = 0.02f;
+            Time.time = 0f; Time.deltaTime = 0f; Time.unscaledDeltaTime = 0f; Time.timeScale = 1f; Time.fixedDeltaTime = 0.02f;
             fixedAccumulator = 0f;
             Frame = 0;
             Input.Reset();
