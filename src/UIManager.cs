@@ -159,6 +159,8 @@ public class UIManager : MonoBehaviour,IListener {
         UIVictory.SetActive(false);
         anim.SetTrigger(HashIDs.Instance.UISelectMapTrigger);
         StateManager.Instance.SetStateGame(GAME_STATE.HOME);
+        anim.SetBool(HashIDs.Instance.UITotalHighScore,false);
+        anim.SetBool(HashIDs.Instance.UIHighScore,false);
     }
 
     public void LoadMap(int indexMission)

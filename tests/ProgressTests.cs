@@ -167,8 +167,12 @@ public class ProgressTests
         scene.Run(1f);
         Assert.Equal("100", Object.FindObjectOfType<UICoin>().score.GetComponent<UnityEngine.UI.Text>().text);
 
-        // A lower score on a cleared mission keeps its best and unlocks nothing more.
+        // A lower score on a cleared mission keeps its best and unlocks nothing more; the map
+        // clears the total high-score badge.
+        Animator uiAnim = scene.ui.GetComponent<Animator>();
+        Assert.True(uiAnim.GetBool(HashIDs.Instance.UITotalHighScore));
         scene.ui.BackToMapButton();
+        Assert.False(uiAnim.GetBool(HashIDs.Instance.UITotalHighScore));
         scene.Step(Boot.Frame);
         scene.levels[0].OnPointerClick(null);
         Assert.True(Boot.RunUntil(() => scene.ui.UIGamePlay.activeSelf));
