@@ -116,6 +116,14 @@ public class ShopTests
         scene.Run(0.1f);
         Assert.False(truck.animationShopCar.gameObject.activeSelf);
         Assert.Equal(0, truck.GetComponent<HealthController>().CurrentHealth);
+        Assert.Equal(truck.transform.position, GameObject.Find("FxExplosion(Clone)").transform.position);
+        // Its door flies off with the wreck: walking out and back in opens no shop.
+        Vector3 atDoor = player.position;
+        player.position = atDoor - new Vector3(3f, 0f, 0f);
+        scene.Run(0.2f);
+        player.position = atDoor;
+        scene.Step(Boot.Frame);
+        Assert.Equal(1f, Time.timeScale);
 
         // A few shots spent: the next truck's shop offers a refill of the held gun.
         scene.shotButton.OnPointerEnter(null);

@@ -93,6 +93,7 @@ public class WorldTests
         Assert.True(Boot.RunUntil(() => All<StageEnemy>().Length == 1, 10f));
         StageEnemy stage = All<StageEnemy>()[0];
         Assert.Equal(40f, stage.transform.position.x);
+        GameObject stagePrefab = stage.listEnemyPropertys[0].prefabEnemy;
         float stopX = CameraX;
         foreach (int turn in new[] { 2, 3 })
         {
@@ -128,6 +129,15 @@ public class WorldTests
         Assert.Single(All<EnemyGun>());
         RunRight(40f);
         Assert.True(Boot.RunUntil(() => Living("RiflemanBase").Length == 2, 10f));
+
+        // Mission 2's stage spawns from the same prefab, so one pool serves both missions.
+        Release();
+        Boot.Win(scene);
+        scene.ui.NextButton();
+        Assert.True(Boot.RunUntil(() => scene.ui.missionText.text == "Mission 02" && scene.ui.UIGamePlay.activeSelf));
+        GameManager.Instance.playerTranform.position = new Vector3(40f, 0f, 0f);
+        Assert.True(Boot.RunUntil(() => Living("RiflemanBase").Length == 2, 10f));
+        Assert.Same(stagePrefab, All<StageEnemy>()[0].listEnemyPropertys[0].prefabEnemy);
         Assert.Empty(Host.Errors);
     }
 
@@ -262,7 +272,13 @@ public class WorldTests
         Assert.False(barrel.gameObject.activeSelf);
         Assert.Equal(0, rifleman.CurrentHealth);
         Assert.Equal(10, player.CurrentHealth);
+        // Shots pass where the wreck stood to the rifleman behind it.
+        player.transform.position = new Vector3(31.5f, 0f, 0f);
+        HealthController behind = SmartPool.Spawn(resources.GetEnemy("Rifleman"), new Vector3(37f, 0f, 0f), Quaternion.identity).GetComponent<HealthController>();
+        scene.shotButton.OnPointerEnter(null);
         scene.Run(1f);
+        scene.shotButton.OnPointerExit(null);
+        Assert.True(behind.CurrentHealth < 3);
         Assert.False(explosion.gameObject.activeSelf);
         Assert.True(wreck.activeSelf);
         Transform body = wreck.transform.GetChild(0);

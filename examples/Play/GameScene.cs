@@ -25,6 +25,7 @@ public class GameScene
     public MissionActivator mission;
     public UIComboRecord combo;
     public Transform background;
+    GameObject riflemanBase;
 
     /// <summary>
     /// The scene built last.
@@ -41,6 +42,7 @@ public class GameScene
         GameScene scene = new GameScene();
         Current = scene;
         RegisterResources();
+        scene.riflemanBase = BuildEnemy("RiflemanBase", EVENT_TYPE.ENEMY_BASE_DEAD);
         scene.BuildCamera();
         scene.BuildAudio();
         GameObject managers = Root("Managers");
@@ -397,7 +399,8 @@ public class GameScene
         foreach (Characters character in new[] { Characters.Soldier, Characters.Ranger })
             Resources.Register("Characters/" + character, BuildCharacter(character.ToString()));
         Resources.Register("Prefabs/Enemys/Rifleman", BuildEnemy("Rifleman", EVENT_TYPE.ENEMY_DEAD));
-        foreach (GameObject obstacle in new[] { BuildBarrel(), BuildBox(), BuildMetrol(), BuildTruck(), BuildTruckShop() })
+        GameObject truckExplosion = BuildExplosion(Mask(LayerEnemy, LayerObstacle)).gameObject;
+        foreach (GameObject obstacle in new[] { BuildBarrel(), BuildBox(), BuildMetrol(), BuildTruck(truckExplosion), BuildTruckShop(truckExplosion) })
             Resources.Register("Prefabs/Obstacles/" + obstacle.name, obstacle);
         foreach ((Map map, string name) in new[] { (Map.City, "House"), (Map.Jungle, "Hut") })
         {
@@ -568,15 +571,17 @@ public class GameScene
     }
 
     /// <summary>
-    /// An obstacle on the obstacle layer standing on the ground: its box, its health, a sprite
-    /// that plays the hit clip, and the effect of its end.
+    /// An obstacle on the obstacle layer standing on the ground: its box (a truck's required
+    /// PolygonCollider2D, sized as one), its health, a sprite that plays the hit clip, and the
+    /// effect of its end.
     /// </summary>
     static T Obstacle<T>(string name, Vector2 size, int health) where T : ObstacleController
     {
         GameObject root = Prefab(name);
-        Box(root, size, LayerObstacle);
         root.AddComponent<HealthController>().MaxHealth = health;
         T obstacle = root.AddComponent<T>();
+        (root.GetComponent<BoxCollider2D>() ?? Box(root, size, LayerObstacle)).size = size;
+        root.layer = LayerObstacle;
         obstacle.spriteContainer = Node("Sprites", root.transform);
         Node("Body", obstacle.spriteContainer.transform).AddComponent<SpriteRenderer>().sprite = Blank(name);
         obstacle.animationHit = new AnimationClip(name + "Hit");
@@ -633,24 +638,25 @@ public class GameScene
     /// <summary>
     /// A truck whose end is an explosion; its body is the wreck that flies off.
     /// </summary>
-    static GameObject BuildTruck()
+    static GameObject BuildTruck(GameObject explosion)
     {
         TruckController truck = Obstacle<TruckController>("Truck", new Vector2(3f, 2f), 3);
         truck.sprTransform = truck.spriteContainer.transform;
-        truck.fx_Explosion = BuildExplosion(Mask(LayerEnemy, LayerObstacle)).gameObject;
+        truck.fx_Explosion = explosion;
         return truck.gameObject;
     }
 
     /// <summary>
-    /// The shop truck: its sign, and its door, which opens the gun shop to the player.
+    /// The shop truck: the truck's explosion, its sign, and its door on the body, which opens the
+    /// gun shop to the player and flies off with the wreck.
     /// </summary>
-    static GameObject BuildTruckShop()
+    static GameObject BuildTruckShop(GameObject explosion)
     {
         TruckShop truck = Obstacle<TruckShop>("TruckShop", new Vector2(3f, 2f), 5);
         truck.sprTransform = truck.spriteContainer.transform;
-        truck.fx_Explosion = null;
+        truck.fx_Explosion = explosion;
         truck.animationShopCar = Node("ShopSign", truck.transform).AddComponent<Animation>();
-        Box(Node("Door", truck.transform), new Vector2(2f, 3f), 0).gameObject.AddComponent<ActiveShop>();
+        Box(Node("Door", truck.sprTransform), new Vector2(2f, 3f), 0).gameObject.AddComponent<ActiveShop>();
         return truck.gameObject;
     }
     #endregion
@@ -679,7 +685,7 @@ public class GameScene
         stageEnemy.posSpawnContainer = Node("SpawnPoints", stage.transform).transform;
         Node("Left", stageEnemy.posSpawnContainer).transform.localPosition = new Vector3(-5f, 0f, 0f);
         Node("Right", stageEnemy.posSpawnContainer).transform.localPosition = new Vector3(5f, 0f, 0f);
-        stageEnemy.listEnemyPropertys = new List<EnemyProperty> { new EnemyProperty { prefabEnemy = BuildEnemy("RiflemanBase", EVENT_TYPE.ENEMY_BASE_DEAD) } };
+        stageEnemy.listEnemyPropertys = new List<EnemyProperty> { new EnemyProperty { prefabEnemy = riflemanBase } };
         stageEnemy.numberTurn = 2;
         stageEnemy.numberEnemyIntial = 2;
         stageEnemy.numberEnemyIncrease = 1;

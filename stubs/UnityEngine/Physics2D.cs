@@ -12,7 +12,8 @@ namespace UnityEngine
         public Vector2 offset;
     }
 
-    public class PolygonCollider2D : Collider2D { }
+    // Collides as the box its size and offset give, like a BoxCollider2D.
+    public class PolygonCollider2D : BoxCollider2D { }
 
     public class Rigidbody2D : Component
     {
@@ -34,7 +35,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        // Nearest enabled BoxCollider2D on an active object whose layer is in the mask.
+        // Nearest enabled BoxCollider2D (or PolygonCollider2D) on an active object whose layer is in the mask.
         // A ray starting inside a box hits it at its origin with the normal against the direction.
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
