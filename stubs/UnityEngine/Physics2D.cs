@@ -35,7 +35,8 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        // Nearest enabled BoxCollider2D (or PolygonCollider2D) on an active object whose layer is in the mask.
+        // Nearest enabled BoxCollider2D (a PolygonCollider2D among them) on an active object whose
+        // layer is in the mask.
         // A ray starting inside a box hits it at its origin with the normal against the direction.
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
