@@ -38,7 +38,7 @@ public class BoomSkill : Bullet
                 var newBoom = SmartPool.Spawn(explosionDamage.gameObject, transform.position, Quaternion.identity);
                 newBoom.GetComponent<Explosion>().Damage = damage;
             }
-            else
+            if (((1 << raycastHit.transform.gameObject.layer) & layerDeactive.value) == 0)
             {
                 transform.Translate(targetPosi, Space.World);
             }
@@ -78,7 +78,7 @@ public class BoomSkill : Bullet
                 Alpha = Mathf.Atan((-Mathf.Abs(distance.x) + Mathf.Sqrt(tmp)) / (gravity * distance.x * distance.x / (speed * speed)));
                 if (Mathf.Cos(Alpha) <= 0)
                 {
-                    Alpha = 45;
+                    Alpha = 45 * Mathf.Deg2Rad;
                 }
             }
             Alpha *= Mathf.Rad2Deg;

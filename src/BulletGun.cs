@@ -23,8 +23,8 @@ public class BulletGun : Bullet
     {
         if (Time.time > timeStart + timeAlive)
         {
-            // Despawn does not return, so the rest of this frame still runs.
             SmartPool.Despawn(gameObject);
+            return;
         }
         deltaMove = speed * Time.deltaTime;
         // Casting bulletWidth beyond the step lets the bullet's front edge register hits before

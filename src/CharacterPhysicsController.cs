@@ -190,12 +190,13 @@ public class CharacterPhysicsController : MonoBehaviour
     public void Down()
     {
         state = StateControl.Jump;
-        StartCoroutine(DownJump(0.2f));
+        if (PlatformMaskDown.value != PlatformMaskDownJump.value)
+            StartCoroutine(DownJump(0.2f));
     }
     /// <summary>
     /// Swaps the downward mask for PlatformMaskDownJump for wait seconds, then restores the mask
     /// that was current at call time. During that window the character falls through layers the
-    /// swap mask leaves out.
+    /// swap mask leaves out, and a Down starts no second swap.
     /// </summary>
     IEnumerator DownJump(float wait)
     {
@@ -340,6 +341,7 @@ public class CharacterPhysicsController : MonoBehaviour
     private void MoveVertically(ref Vector2 deltaMovement)
     {
         bool isGoingUp = deltaMovement.y > 0;
+        bool isOnSlope = false;
         float rayDistance = Mathf.Abs(deltaMovement.y) + skinWidth;
         Vector2 rayDirection = isGoingUp ? Vector2.up : -Vector2.up;
         Vector3 initialRayPoint = isGoingUp ? _raycastTopLeft : _raycastBottomLeft;
@@ -369,6 +371,7 @@ public class CharacterPhysicsController : MonoBehaviour
             }
             else if (deltaMovement.y < 0) //this is not true slope only effect first ray
             {
+                isOnSlope = true;
                 continue;
             }
             rayDistance = Mathf.Abs(raycast.point.y - ray.y);
@@ -378,8 +381,9 @@ public class CharacterPhysicsController : MonoBehaviour
                 break;
             }
         }
-        // Exact equality holds only when no ray shortened rayDistance, meaning nothing was hit.
-        if (rayDistance == Mathf.Abs(deltaMovement.y) + skinWidth) // if not check with platform it's jump
+        // Exact equality holds only when no ray shortened rayDistance; with no walkable slope below
+        // either, nothing was hit.
+        if (rayDistance == Mathf.Abs(deltaMovement.y) + skinWidth && !isOnSlope) // if not check with platform it's jump
         {
             state = StateControl.Jump; //fix bug player can't jump because it's was on air
         }

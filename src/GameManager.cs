@@ -204,7 +204,7 @@ public class GameManager : MonoBehaviour, IListener
         }
         else
         {
-            DestroyImmediate(instance.gameObject);
+            DestroyImmediate(gameObject);
         }
         // Half the visible world width of the orthographic camera, e.g. a size of 5 at 1920x1080
         // gives about 8.89 units.

@@ -263,7 +263,7 @@ public class JoyStickManager : MonoBehaviour
         }
 
         // Stationary touches are ignored, so the knob stays where the last Moved event put it.
-        if (touch.phase == TouchPhase.Moved)
+        if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Ended)
         {
             Vector3 touchPostion = Camera.main.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, transform.position.z));
             touchPostion = new Vector3(touchPostion.x, touchPostion.y, transform.position.z);
@@ -303,7 +303,7 @@ public class JoyStickManager : MonoBehaviour
             transform.position = new Vector3(touchPostion.x, touchPostion.y, transform.position.z);
         }
 
-        if (touch.phase == TouchPhase.Moved)
+        if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Ended)
         {
             Vector3 touchPostion = Camera.main.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, transform.position.z));
             touchPostion = new Vector3(touchPostion.x, touchPostion.y, transform.position.z);
@@ -343,7 +343,7 @@ public class JoyStickManager : MonoBehaviour
             transform.position = new Vector3(touchPostion.x, touchPostion.y, transform.position.z);
         }
 
-        if (touch.phase == TouchPhase.Moved)
+        if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Ended)
         {
             Vector3 touchPostion = Camera.main.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, transform.position.z));
             touchPostion = new Vector3(touchPostion.x, touchPostion.y, transform.position.z);

@@ -74,8 +74,8 @@ public class SkillController : MonoBehaviour
             else
             {
                 // Each bullet spawns at one of spawmPoint's first numberSpawn children, which must
-                // exist. Each bullet costs one ammo.
-                for (int i = 0; i < numberSpawn; i++)
+                // exist. Each bullet costs one ammo, and the volley stops when the ammo runs out.
+                for (int i = 0; i < numberSpawn && numberCurrent > 0; i++)
                 {
                     numberCurrent--;
                     currentSkill = SmartPool.Spawn(skill.gameObject, spawmPoint.transform.GetChild(i).position, spawmPoint.transform.GetChild(i).rotation).GetComponent<Bullet>();

@@ -31,12 +31,13 @@ public class SpriteOrderManager : MonoBehaviour {
 	}
 	public int RequestSortingLayerWall()
 	{
-		// Walls get -5, -10… Only this counter is reset, at stage game end.
+		// Walls get -5, -10… Both counters are reset at stage game end.
 		orderForWall-=5;
 		return orderForWall;
 	}
 	void ResetLayerWall()
 	{
 		orderForWall = 0;
+		orderForEnemy = 0;
 	}
 }

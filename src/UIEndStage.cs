@@ -26,7 +26,8 @@ public class UIEndStage : MonoBehaviour {
 	public void ActiveAnimation(bool endStage)
 	{
         // The "go" banner hides itself after 1.5 seconds; the finish banner stays until
-        // StopAnimation or OnDisable.
+        // StopAnimation or OnDisable. A pending auto-hide is stopped so it cannot hide this banner.
+        if(coroutineWaitByTime!=null) StopCoroutine(coroutineWaitByTime);
         anim.SetBool("endStage", true);
         UIArrow.SetActive(true);
         if (endStage)

@@ -139,12 +139,12 @@ public class UIManager : MonoBehaviour,IListener {
     public void NextButton()
     {
         UIVictory.SetActive(false);
-        // On the last mission the Next button is hidden, though the next mission is still loaded.
+        // On the last mission the Next button is hidden and the last mission is played again.
         if(GameManager.Instance.CurrentMission==totalMission)
         {
             nextButton.SetActive(false);
         }
-        LoadMap(GameManager.Instance.CurrentMission+1);
+        LoadMap(Mathf.Min(GameManager.Instance.CurrentMission+1,totalMission));
         anim.SetBool(HashIDs.Instance.UITotalHighScore,false);
     }
     public void ReplayButton()

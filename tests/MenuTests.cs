@@ -192,6 +192,9 @@ public class MenuTests
         Assert.True(scene.ui.nextButton.activeSelf);
         scene.ui.NextButton();
         Assert.False(scene.ui.nextButton.activeSelf);
+        Assert.True(Boot.RunUntil(() => scene.ui.UIGamePlay.activeSelf));
+        Assert.Equal(3, GameManager.Instance.CurrentMission);
+        Assert.Equal("Mission 03", scene.ui.missionText.text);
         Assert.Empty(Host.Errors);
     }
 }

@@ -31,6 +31,14 @@ public class ProgressTests
         Assert.Equal(300, GameManager.Instance.HightScore);
         Assert.Equal(210, GameManager.Instance.TotalScoreAllMissions);
         Assert.All(scene.levels, l => Assert.Equal("Unlocked", l.unLook.sprite.name));
+
+        // A scene bringing its own GameManager leaves the kept one and its data in place.
+        GameManager kept = GameManager.Instance;
+        GameObject other = new GameObject("GameManager");
+        other.AddComponent<GameManager>();
+        Assert.True(other == null);
+        Assert.True(GameManager.Instance == kept && kept != null);
+        Assert.Equal(300, GameManager.Instance.HightScore);
         Assert.Empty(Host.Errors);
     }
 

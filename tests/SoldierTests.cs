@@ -117,6 +117,21 @@ public class SoldierTests
         scene.HoldJoystick(new Vector2(-1f, 0f), TouchPhase.Began);
         scene.Step(Frame);
         Near(start, stick.transform.position);
+        // Each touch stick recentres its knob where the finger lifts, and its events stop.
+        foreach (var type in new[] { JoyStickManager.TypeJoyStick.Touch, JoyStickManager.TypeJoyStick.TouchLeft, JoyStickManager.TypeJoyStick.TouchRight })
+        {
+            stick.joyStickType = type;
+            scene.HoldJoystick(new Vector2(0.5f, 0f));
+            scene.Step(Frame);
+            Near(new Vector3(0.5f, 0f, 0f), knob.localPosition);
+            scene.HoldJoystick(new Vector2(0.5f, 0f), TouchPhase.Ended);
+            scene.Step(Frame);
+            scene.HoldJoystick(null);
+            eight.Clear();
+            scene.Step(Frame);
+            Near(Vector3.zero, knob.localPosition);
+            Assert.Empty(eight);
+        }
         Assert.Empty(Host.Errors);
     }
 
@@ -167,6 +182,13 @@ public class SoldierTests
         scene.Run(1f);
         Assert.Equal(CharacterPhysicsController.StateControl.IsGround, physics.state);
         Assert.Equal(0f, player.position.y, 3);
+        // A second Down within the drop still gives the platforms back once it ends.
+        int platforms = physics.PlatformMaskDown.value;
+        physics.Down();
+        scene.Run(0.1f);
+        physics.Down();
+        scene.Run(0.5f);
+        Assert.Equal(platforms, physics.PlatformMaskDown.value);
 
         // The camera's left wall stops the run at the view's edge.
         scene.HoldJoystick(new Vector2(-1f, 0f));
@@ -235,25 +257,28 @@ public class SoldierTests
         UIWeaponController ui = Object.FindObjectOfType<UIWeaponController>();
         scene.Run(0.5f);
         PlayerPrefs.SetInt("ShotGun", 2);
+        player.Find(Weapon.ShotGun.ToString()).GetComponent<GunPlayer>().gunSetting.arrayGunConfigs[1].totalAmountBullet = 4;
         GameObject item = Drop(Item("WeaponItem"), player.position);
         scene.Step(Frame);
         Assert.False(item.activeSelf);
         Assert.Equal(Weapon.ShotGun, weapons.GetCurrentMainWeapon);
         Assert.Equal("ShotGunLevel2", ui.gunMainWeaponImage.sprite.name);
-        Assert.Equal("60", ui.amountBulletsMWText.text);
+        Assert.Equal("4", ui.amountBulletsMWText.text);
         Assert.True(weapons.fx_ChangeWeapon.activeSelf);
         Assert.True(scene.audio.switchWeaponAudio.isPlaying);
         Assert.Equal(2, player.GetComponent<Animator>().GetInteger(HashIDs.Instance.IntegerTypeWeapon));
         scene.Run(0.3f);
         Assert.False(weapons.fx_ChangeWeapon.activeSelf);
 
-        // Each shot spends three bullets, one per spawn point child, until the pistol comes back.
+        // Each shot spends three bullets, one per spawn point child, and the last bullet ends the
+        // volley and brings the pistol back.
         scene.shotButton.OnPointerEnter(null);
         scene.Step(Frame);
         Assert.Equal(3, Live<BulletGun>().Length);
-        Assert.Equal("57", ui.amountBulletsMWText.text);
+        Assert.Equal("1", ui.amountBulletsMWText.text);
         Assert.Equal("shotgun", scene.audio.gunAudio.lastOneShot.name);
-        Assert.True(Boot.RunUntil(() => weapons.GetCurrentMainWeapon == Weapon.Pistol, 10f));
+        Assert.True(Boot.RunUntil(() => weapons.GetCurrentMainWeapon == Weapon.Pistol, 1f));
+        Assert.Equal(4, Live<BulletGun>().Length);
         Assert.Equal("~", ui.amountBulletsMWText.text);
         Assert.Equal("PistolLevel1", ui.gunMainWeaponImage.sprite.name);
         scene.shotButton.OnPointerExit(null);
@@ -340,6 +365,20 @@ public class SoldierTests
         scene.grenadeButton.OnPointerClick(null);
         scene.Step(Frame);
         Assert.Equal("2", ui.amountBulletsSWText.text);
+
+        // One that only the ground ends flies on through the tough box it hits and ends on the
+        // ground.
+        scene.Run(1f);
+        Transform box = Drop(Object.FindObjectOfType<ResouresManager>().GetObstacle("Box"), new Vector3(player.position.x - 6.5f, -0.25f, 0f)).transform;
+        box.GetComponent<HealthController>().MaxHealth = 1000;
+        box.GetComponent<HealthController>().ResetHealth();
+        scene.grenadeButton.OnPointerClick(null);
+        scene.Step(Frame);
+        grenade = Assert.Single(Live<BoomSkill>());
+        grenade.layerDeactive = 1 << GameScene.LayerGround;
+        Assert.True(Boot.RunUntil(() => !grenade.gameObject.activeSelf, 3f));
+        Assert.True(grenade.transform.position.x < box.position.x);
+        Assert.NotEmpty(Live<Explosion>());
         Assert.Empty(Host.Errors);
     }
 

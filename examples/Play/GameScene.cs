@@ -448,8 +448,7 @@ public class GameScene
         {
             setting.arrayGunConfigs[i] = new GunConfig
             {
-                // 0 bullets means unlimited, as OnAfterDeserialize reads it; the others are
-                // multiples of the shotgun's 3 bullets, since ammo runs out only on exactly 0.
+                // 0 bullets means unlimited, as OnAfterDeserialize reads it.
                 totalAmountBullet = weapon == Weapon.Pistol ? 0 : 30 * (i + 1),
                 numberSpawn = weapon == Weapon.ShotGun ? 3 : 1,
                 fireRate = 0.3f - 0.05f * i,
