@@ -73,7 +73,7 @@ public static class Boot
 public class BootTests
 {
     [Fact]
-    public void J1_LoadingFillsTheBarThenGoesHome()
+    public void LoadingFillsTheBarThenGoesHome()
     {
         GameScene scene = Boot.Start();
         float barAtFinish = -1f;

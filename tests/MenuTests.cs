@@ -5,7 +5,7 @@ using Xunit;
 public class MenuTests
 {
     [Fact]
-    public void J2_SoundSwitchIsSavedAndAppliedAtNextStart()
+    public void SoundSwitchIsSavedAndAppliedAtNextStart()
     {
         GameScene scene = Boot.Start();
         Assert.Equal(1, PlayerPrefs.GetInt("isSoundOn"));
@@ -29,7 +29,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J3_CharacterSelectLoadsThePrefabAndMovesTheHealthBar()
+    public void CharacterSelectLoadsThePrefabAndMovesTheHealthBar()
     {
         GameScene scene = Boot.Start();
         Assert.True(Boot.RunUntil(() => StateManager.Instance.gameState == GAME_STATE.HOME));
@@ -71,7 +71,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J4_MapUnlocksInOrderLoadsMissionsAndTurnsPages()
+    public void MapUnlocksInOrderLoadsMissionsAndTurnsPages()
     {
         PlayerPrefs.DeleteAll();
         PlayerPrefs.SetString(GameManager.const_persistentDataString, "{\"highScoreMissions\":[100],\"lastMissionPlay\":1,\"totalMissionUnlock\":2}");
@@ -130,7 +130,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J19_PauseResumeHomeReplayNextAndBackToMap()
+    public void PauseResumeHomeReplayNextAndBackToMap()
     {
         GameScene scene = Boot.StartMission();
         Transform player = GameManager.Instance.playerTranform;

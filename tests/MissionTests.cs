@@ -11,7 +11,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void J5_MissionOneLoadsItsDataAndStartsPlay()
+    public void MissionOneLoadsItsDataAndStartsPlay()
     {
         GameScene scene = Boot.StartMission();
 

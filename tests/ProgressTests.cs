@@ -11,7 +11,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J20_FirstStartWritesDefaultsAndALaterStartReadsThemBack()
+    public void FirstStartWritesDefaultsAndALaterStartReadsThemBack()
     {
         GameScene scene = Boot.Start();
         CommandoWarPlayerGameData data = Saved();
@@ -43,7 +43,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J16_DeathWithLivesRespawnsProtectedAndSpendsALife()
+    public void DeathWithLivesRespawnsProtectedAndSpendsALife()
     {
         GameScene scene = Boot.StartMission();
         float serviceDead = 0f;
@@ -70,7 +70,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J17_LastLifeOffersOneReviveThenGameOver()
+    public void LastLifeOffersOneReviveThenGameOver()
     {
         GameScene scene = Boot.StartMission();
         Transform player = GameManager.Instance.playerTranform;
@@ -116,7 +116,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J15_KillsWithinTimeComboCountUpAndTheBestIsKept()
+    public void KillsWithinTimeComboCountUpAndTheBestIsKept()
     {
         GameScene scene = Boot.StartMission();
         Transform player = GameManager.Instance.playerTranform;
@@ -144,7 +144,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J18_VictorySavesScoreUnlocksAndOffersAReward()
+    public void VictorySavesScoreUnlocksAndOffersAReward()
     {
         GameScene scene = Boot.StartMission();
         Transform player = GameManager.Instance.playerTranform;

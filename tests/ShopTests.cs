@@ -16,7 +16,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J21_UpgradeShopBuysStarsWithCoins()
+    public void UpgradeShopBuysStarsWithCoins()
     {
         GameScene scene = Boot.Start();
         Assert.True(Boot.RunUntil(() => StateManager.Instance.gameState == GAME_STATE.HOME));
@@ -74,7 +74,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J22_ShopTruckOpensTheGunShopInAMission()
+    public void ShopTruckOpensTheGunShopInAMission()
     {
         PlayerPrefs.DeleteAll();
         PlayerPrefs.SetString(GameManager.const_persistentDataString, "{\"totalMissionUnlock\":2}");
@@ -139,7 +139,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J23_CoinPacksPayOnlyWhenAPurchaseCompletes()
+    public void CoinPacksPayOnlyWhenAPurchaseCompletes()
     {
         GameScene scene = Boot.Start();
         Assert.True(Boot.RunUntil(() => StateManager.Instance.gameState == GAME_STATE.HOME));
@@ -196,7 +196,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J25_QualityChangeSwapsSpritesByName()
+    public void QualityChangeSwapsSpritesByName()
     {
         GameScene scene = Boot.StartMission();
         foreach (string name in new[] { "Main Camera_Tile0", "Tile1", "Body", "Main Camera_Avatar" })

@@ -54,7 +54,7 @@ public class SoldierTests
     }
 
     [Fact]
-    public void J7_JoystickTouchesSetTheKnobAndRaiseTheirSectors()
+    public void JoystickTouchesSetTheKnobAndRaiseTheirSectors()
     {
         GameScene scene = Boot.StartMission();
         JoyStickManager stick = scene.joystick;
@@ -136,7 +136,7 @@ public class SoldierTests
     }
 
     [Fact]
-    public void J7_JoystickRunsThePlayerWhoJumpsLandsAndDropsThroughPlatforms()
+    public void JoystickRunsThePlayerWhoJumpsLandsAndDropsThroughPlatforms()
     {
         GameScene scene = Boot.StartMission();
         Transform player = GameManager.Instance.playerTranform;
@@ -199,7 +199,7 @@ public class SoldierTests
     }
 
     [Fact]
-    public void J8_ShotButtonFiresTheGunWhoseBulletsHitOrExpire()
+    public void ShotButtonFiresTheGunWhoseBulletsHitOrExpire()
     {
         GameScene scene = Boot.StartMission();
         Transform player = GameManager.Instance.playerTranform;
@@ -249,7 +249,7 @@ public class SoldierTests
     }
 
     [Fact]
-    public void J8_WeaponPickupSwitchesTheGunUntilItsAmmoOrTheLifeRunsOut()
+    public void WeaponPickupSwitchesTheGunUntilItsAmmoOrTheLifeRunsOut()
     {
         GameScene scene = Boot.StartMission();
         Transform player = GameManager.Instance.playerTranform;
@@ -311,7 +311,7 @@ public class SoldierTests
     }
 
     [Fact]
-    public void J9_GrenadeButtonThrowsGrenadesThatExplodeOnTargets()
+    public void GrenadeButtonThrowsGrenadesThatExplodeOnTargets()
     {
         GameScene scene = Boot.StartMission();
         Transform player = GameManager.Instance.playerTranform;
@@ -383,7 +383,7 @@ public class SoldierTests
     }
 
     [Fact]
-    public void J10_PlayerHealthTakesHitsHealsAndDiesOnce()
+    public void PlayerHealthTakesHitsHealsAndDiesOnce()
     {
         GameScene scene = Boot.StartMission();
         Transform player = GameManager.Instance.playerTranform;
@@ -421,7 +421,7 @@ public class SoldierTests
     }
 
     [Fact]
-    public void J11_CoinEasesToThePlayerAndAddsToTheTotal()
+    public void CoinEasesToThePlayerAndAddsToTheTotal()
     {
         GameScene scene = Boot.StartMission();
         Transform player = GameManager.Instance.playerTranform;

@@ -39,7 +39,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void J6_EnemiesSpawnByTheCameraAndStagesRunTheirTurns()
+    public void EnemiesSpawnByTheCameraAndStagesRunTheirTurns()
     {
         GameScene scene = Boot.Start();
         Assert.True(Boot.RunUntil(() => StateManager.Instance.gameState == GAME_STATE.HOME));
@@ -153,7 +153,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void J12_EnemiesAimFireAndDie()
+    public void EnemiesAimFireAndDie()
     {
         GameScene scene = Boot.StartMission();
         Transform player = GameManager.Instance.playerTranform;
@@ -215,7 +215,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void J13_ObstaclesBreakAndEffectsReturn()
+    public void ObstaclesBreakAndEffectsReturn()
     {
         GameScene scene = Boot.StartMission();
         ResouresManager resources = Object.FindObjectOfType<ResouresManager>();
@@ -305,7 +305,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void J14_PoolsReuseReturnAndDestroyTheirInstances()
+    public void PoolsReuseReturnAndDestroyTheirInstances()
     {
         GameScene scene = Boot.StartMission();
         ResouresManager resources = Object.FindObjectOfType<ResouresManager>();
@@ -345,7 +345,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void J24_BackgroundFollowsTheCameraAndRecyclesItsTiles()
+    public void BackgroundFollowsTheCameraAndRecyclesItsTiles()
     {
         GameScene scene = Boot.StartMission();
         Transform back = scene.background.parent;
