@@ -9,7 +9,7 @@ public class BoomSkill : Bullet
     RaycastHit2D raycastHit;
 
     Vector2 velocity;
-    Vector3 targetPosi;
+    Vector3 deltaMove;
 
     /// <summary>
     /// Initial velocity follows the bomb's facing, so rotate it before OnStart.
@@ -23,10 +23,10 @@ public class BoomSkill : Bullet
     // Update is called once per frame
     void Update()
     {
-        targetPosi = new Vector3(velocity.x * Time.deltaTime, velocity.y * Time.deltaTime, 0);
+        deltaMove = new Vector3(velocity.x * Time.deltaTime, velocity.y * Time.deltaTime, 0);
         // The cast covers exactly this frame's step, so a hit is only found within the next
         // movement.
-        raycastHit = Physics2D.Raycast(transform.position, targetPosi, targetPosi.magnitude,  layerDeactive | layerDamage);
+        raycastHit = Physics2D.Raycast(transform.position, deltaMove, deltaMove.magnitude,  layerDeactive | layerDamage);
         if (raycastHit)
         {
 
@@ -40,7 +40,7 @@ public class BoomSkill : Bullet
             }
             if (((1 << raycastHit.transform.gameObject.layer) & layerDeactive.value) == 0)
             {
-                transform.Translate(targetPosi, Space.World);
+                transform.Translate(deltaMove, Space.World);
             }
             // Only deactivate layers end the bomb; a damage-only hit keeps it flying and can
             // explode again next frame.
@@ -51,7 +51,7 @@ public class BoomSkill : Bullet
         }
         else
         {
-            transform.Translate(targetPosi, Space.World);
+            transform.Translate(deltaMove, Space.World);
         }
         // Gravity is applied after moving, so the first frame travels straight along the launch
         // direction.
@@ -63,19 +63,19 @@ public class BoomSkill : Bullet
     {
         // Discriminant of the launch-angle quadratic for horizontal distance x and height y at
         // fixed speed.
-        float tmp = distance.x * distance.x - 4 * (0.5f * gravity * distance.x * distance.x / (speed * speed) * (0.5f * gravity * distance.x * distance.x / (speed * speed) - distance.y));
+        float discriminant = distance.x * distance.x - 4 * (0.5f * gravity * distance.x * distance.x / (speed * speed) * (0.5f * gravity * distance.x * distance.x / (speed * speed) - distance.y));
         float Alpha;
 
         // No real solution means the target is out of reach; 45 degrees is the fallback.
-        if (tmp <= 0)
+        if (discriminant <= 0)
             Alpha = 45;
         else
         {
-            Alpha = Mathf.Atan((-Mathf.Abs(distance.x) - Mathf.Sqrt(tmp)) / (gravity * distance.x * distance.x / (speed * speed)));
+            Alpha = Mathf.Atan((-Mathf.Abs(distance.x) - Mathf.Sqrt(discriminant)) / (gravity * distance.x * distance.x / (speed * speed)));
             // A non-positive cosine would fire backwards, so the other root is tried.
             if (Mathf.Cos(Alpha) <= 0)
             {
-                Alpha = Mathf.Atan((-Mathf.Abs(distance.x) + Mathf.Sqrt(tmp)) / (gravity * distance.x * distance.x / (speed * speed)));
+                Alpha = Mathf.Atan((-Mathf.Abs(distance.x) + Mathf.Sqrt(discriminant)) / (gravity * distance.x * distance.x / (speed * speed)));
                 if (Mathf.Cos(Alpha) <= 0)
                 {
                     Alpha = 45 * Mathf.Deg2Rad;

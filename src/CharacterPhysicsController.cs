@@ -145,7 +145,7 @@ public class CharacterPhysicsController : MonoBehaviour
 		// rays use 5 gaps, so ray i=5 lands exactly on top. Example: a height of 1.4 gives a 0.28
 		// spacing.
 		_horizontalDistanceBetweenRays = (right - left) / (TotalVerticalRays - 1);
-		_verticalDistanceBetweenRays = (top - botton) / (TotalVerticalRays + 2);
+		_verticalDistanceBetweenRays = (top - botton) / (TotalHorizontalRays - 1);
 	}
 
     #region Horizontal and Vertical force in key method
@@ -305,16 +305,15 @@ public class CharacterPhysicsController : MonoBehaviour
         float rayDistance = Mathf.Abs(deltaMovement.x) + skinWidth;
         Vector2 rayDirection = isGoingRigth ? Vector2.right : Vector2.left;
         Vector3 initialRayPoint = isGoingRigth ? _raycastBottomRight : _raycastBottomLeft;
-        float moveDistance = 0;
+        float angle = 0;
         for (int i = 0; i < TotalHorizontalRays; i++)
         {
             var ray = new Vector2(initialRayPoint.x, initialRayPoint.y + i * _verticalDistanceBetweenRays);
             Debug.DrawRay(ray, rayDirection * rayDistance, Color.red);
             var raycastHit = Physics2D.Raycast(ray, rayDirection, rayDistance, PlatformMaskHorizontal);
-            // Despite its name, moveDistance holds the angle of the normal. Hits flatter than
-            // SlopeLimit are walkable and do not block.
-            moveDistance = Mathf.Abs(Vector2.Angle(raycastHit.normal, Vector2.up));
-            if (!raycastHit || moveDistance < Parameters.SlopeLimit)
+            // Hits flatter than SlopeLimit are walkable and do not block.
+            angle = Mathf.Abs(Vector2.Angle(raycastHit.normal, Vector2.up));
+            if (!raycastHit || angle < Parameters.SlopeLimit)
                 continue;
             // Shortening the ray means later rays only report a closer wall. Under skin plus
             // epsilon means already touching, so the move becomes zero.
@@ -445,7 +444,6 @@ public class CharacterPhysicsController : MonoBehaviour
     {
         // Casts a fixed 2-unit ray down from the center at the next x position, to find the
         // surface under the middle of the box.
-        var rayDistance = Mathf.Abs(deltaMovement.y) + skinWidth;
         var ray = new Vector2(_raycastCenter.x + deltaMovement.x, _raycastCenter.y);
         LayerMask layerCheck = PlatformMaskDown;
         RaycastHit2D hit = Physics2D.Raycast(ray, Vector2.down, rayDistanceCenter, layerCheck);
@@ -458,16 +456,16 @@ public class CharacterPhysicsController : MonoBehaviour
         }
         // This is the offset that puts the box bottom on the hit point. Example: center y 5,
         // size.y 1 and hit y 4.2 give +0.2, a lift; hit y 3.5 gives -0.5, a drop.
-        rayDistance = size.y + hit.point.y - ray.y;
+        var snapOffset = size.y + hit.point.y - ray.y;
         // On a slope, always snap to the surface so walking downhill stays attached. The translate
         // bypasses Move, and y is zeroed so vertical velocity becomes 0.
         if (state == StateControl.IsSlope)
         {
             deltaMovement.y = 0;
-            _transform.Translate(new Vector3(0, rayDistance, 0), Space.World);
+            _transform.Translate(new Vector3(0, snapOffset, 0), Space.World);
             return;
         }
-        else if (rayDistance > deltaMovement.y)
+        else if (snapOffset > deltaMovement.y)
         {
             if (angle > 0.1f)//slope slope
             {
@@ -483,7 +481,7 @@ public class CharacterPhysicsController : MonoBehaviour
                     state = StateControl.IsPlatform;
             }
             deltaMovement.y = 0;
-            _transform.Translate(new Vector3(0, rayDistance, 0), Space.World);
+            _transform.Translate(new Vector3(0, snapOffset, 0), Space.World);
         }
     }
     #endregion

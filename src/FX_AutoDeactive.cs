@@ -23,7 +23,7 @@ public class FX_AutoDeactive : MonoBehaviour
     /// </summary>
     IEnumerator DeactiveByTime(float time)
     {
-        yield return new WaitForSeconds(timeAlive);
+        yield return new WaitForSeconds(time);
         SmartPool.Despawn(gameObject);
     }
 }

@@ -119,7 +119,7 @@ public class StageEnemy : MonoBehaviour, IListener
     }
     void InitalQueueEnemy(int numberEnemy)
     {
-        for (int i = 0; i < currentEnemyEachTurn; i++)
+        for (int i = 0; i < numberEnemy; i++)
         {
             queueObjWillSpawns.Enqueue(listRandomObj[UnityEngine.Random.Range(0, listRandomObj.Count)]);
         }
