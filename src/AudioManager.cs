@@ -283,7 +283,7 @@ public class AudioManager : MonoBehaviour
         // Stored as 1 or 0 under "isSoundOn". A missing key defaults to on and is written.
         if (PlayerPrefs.HasKey("isSoundOn"))
         {
-            return PlayerPrefs.GetInt("isSoundOn") == 1 ? true : false;
+            return PlayerPrefs.GetInt("isSoundOn") == 1;
         }
         else
         {
@@ -294,6 +294,6 @@ public class AudioManager : MonoBehaviour
 
     private void SetSoundData(bool _isSoungOn)
     {
-        PlayerPrefs.SetInt("isSoundOn", _isSoungOn == true ? 1 : 0);
+        PlayerPrefs.SetInt("isSoundOn", _isSoungOn ? 1 : 0);
     }
 }

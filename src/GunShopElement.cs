@@ -94,7 +94,6 @@ public class GunShopElement : MonoBehaviour
     public static Vector3 ScaleSprite(Sprite sprsTarget, float maxHeight, float maxWidth)
     {
             float ratioScale = 1;
-            Vector3 newScale;
             if (sprsTarget.bounds.size.x * (maxHeight / maxWidth) > sprsTarget.bounds.size.y)
             {
                 ratioScale = maxWidth / (sprsTarget.bounds.size.x * 100);
@@ -103,7 +102,6 @@ public class GunShopElement : MonoBehaviour
             {
                 ratioScale = maxHeight / (sprsTarget.bounds.size.y * 100);
             }
-            newScale = new Vector3(ratioScale, ratioScale, ratioScale);
-            return newScale;
+            return new Vector3(ratioScale, ratioScale, ratioScale);
     }
 }

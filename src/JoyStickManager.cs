@@ -67,7 +67,7 @@ public class JoyStickManager : MonoBehaviour
     /// <summary>
     /// Static and shared by every instance. Each Awake rewrites it with the same values.
     /// </summary>
-    private static float[] listAngle = new float[8];
+    private static float[] listAngle = new float[maxIndext];
     const int maxIndext = 8;
 
     void Awake()
@@ -164,11 +164,11 @@ public class JoyStickManager : MonoBehaviour
         // Inside sqrt(radiusJoyTick) the knob follows the point. Up to sqrt(radiusControl) it is
         // pinned to the rim, and farther out it recentres. With defaults 2 and 3 the bands end
         // near 1.41 and 1.73 units.
-        if (Vector2.SqrMagnitude((Vector2)(touch - transform.position)) < radiusJoyTick)
+        if (Vector2.SqrMagnitude(touch - transform.position) < radiusJoyTick)
         {
             joyStickUi.control.transform.position = touch;
         }
-        else if (Vector2.SqrMagnitude((Vector2)(touch - transform.position)) < radiusControl)
+        else if (Vector2.SqrMagnitude(touch - transform.position) < radiusControl)
         {
             joyStickUi.control.transform.position = (touch - transform.position).normalized * sqrtRadius + transform.position;
         }
@@ -190,7 +190,7 @@ public class JoyStickManager : MonoBehaviour
         {
             Vector3 touchPostion = Camera.main.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, transform.position.z));
             touchPostion = new Vector3(touchPostion.x, touchPostion.y, transform.position.z);
-            if (Vector2.SqrMagnitude((Vector2)(touchPostion - transform.position)) < radiusJoyTick)
+            if (Vector2.SqrMagnitude(touchPostion - transform.position) < radiusJoyTick)
             {
                 joyStickUi.control.transform.position = touchPostion;
 
@@ -201,7 +201,7 @@ public class JoyStickManager : MonoBehaviour
                     joyStickUi.control.transform.localPosition = Vector3.zero;
                 }
             }
-            else if (Vector2.SqrMagnitude((Vector2)(touchPostion - transform.position)) < radiusControl)
+            else if (Vector2.SqrMagnitude(touchPostion - transform.position) < radiusControl)
             {
                 joyStickUi.control.transform.position = (touchPostion - transform.position).normalized * sqrtRadius + transform.position;
 
@@ -227,7 +227,7 @@ public class JoyStickManager : MonoBehaviour
         {
             Vector3 touchPostion = Camera.main.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, transform.position.z));
             touchPostion = new Vector3(touchPostion.x, touchPostion.y, transform.position.z);
-            if (Vector2.SqrMagnitude((Vector2)(touchPostion - transform.position)) < radiusJoyTick)
+            if (Vector2.SqrMagnitude(touchPostion - transform.position) < radiusJoyTick)
             {
                 joyStickUi.control.transform.position = touchPostion;
 
@@ -236,7 +236,7 @@ public class JoyStickManager : MonoBehaviour
                     joyStickUi.control.transform.localPosition = Vector3.zero;
                 }
             }
-            else if (Vector2.SqrMagnitude((Vector2)(touchPostion - transform.position)) < radiusControl)
+            else if (Vector2.SqrMagnitude(touchPostion - transform.position) < radiusControl)
             {
                 joyStickUi.control.transform.position = (touchPostion - transform.position).normalized * sqrtRadius + transform.position;
 
@@ -268,7 +268,7 @@ public class JoyStickManager : MonoBehaviour
             Vector3 touchPostion = Camera.main.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, transform.position.z));
             touchPostion = new Vector3(touchPostion.x, touchPostion.y, transform.position.z);
 
-            if (Vector2.SqrMagnitude((Vector2)(touchPostion - transform.position)) < radiusJoyTick)
+            if (Vector2.SqrMagnitude(touchPostion - transform.position) < radiusJoyTick)
             {
                 joyStickUi.control.transform.position = touchPostion;
 
@@ -277,7 +277,7 @@ public class JoyStickManager : MonoBehaviour
                     joyStickUi.control.transform.localPosition = Vector3.zero;
                 }
             }
-            else if (Vector2.SqrMagnitude((Vector2)(touchPostion - transform.position)) < radiusControl)
+            else if (Vector2.SqrMagnitude(touchPostion - transform.position) < radiusControl)
             {
                 joyStickUi.control.transform.position = (touchPostion - transform.position).normalized * sqrtRadius + transform.position;
 
@@ -308,7 +308,7 @@ public class JoyStickManager : MonoBehaviour
             Vector3 touchPostion = Camera.main.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, transform.position.z));
             touchPostion = new Vector3(touchPostion.x, touchPostion.y, transform.position.z);
 
-            if (Vector2.SqrMagnitude((Vector2)(touchPostion - transform.position)) < radiusJoyTick)
+            if (Vector2.SqrMagnitude(touchPostion - transform.position) < radiusJoyTick)
             {
                 joyStickUi.control.transform.position = touchPostion;
 
@@ -317,7 +317,7 @@ public class JoyStickManager : MonoBehaviour
                     joyStickUi.control.transform.localPosition = Vector3.zero;
                 }
             }
-            else if (Vector2.SqrMagnitude((Vector2)(touchPostion - transform.position)) < radiusControl)
+            else if (Vector2.SqrMagnitude(touchPostion - transform.position) < radiusControl)
             {
                 joyStickUi.control.transform.position = (touchPostion - transform.position).normalized * sqrtRadius + transform.position;
 
@@ -348,7 +348,7 @@ public class JoyStickManager : MonoBehaviour
             Vector3 touchPostion = Camera.main.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, transform.position.z));
             touchPostion = new Vector3(touchPostion.x, touchPostion.y, transform.position.z);
 
-            if (Vector2.SqrMagnitude((Vector2)(touchPostion - transform.position)) < radiusJoyTick)
+            if (Vector2.SqrMagnitude(touchPostion - transform.position) < radiusJoyTick)
             {
                 joyStickUi.control.transform.position = touchPostion;
 
@@ -357,7 +357,7 @@ public class JoyStickManager : MonoBehaviour
                     joyStickUi.control.transform.localPosition = Vector3.zero;
                 }
             }
-            else if (Vector2.SqrMagnitude((Vector2)(touchPostion - transform.position)) < radiusControl)
+            else if (Vector2.SqrMagnitude(touchPostion - transform.position) < radiusControl)
             {
                 joyStickUi.control.transform.position = (touchPostion - transform.position).normalized * sqrtRadius + transform.position;
 

@@ -37,8 +37,7 @@ public class MapManager : MonoBehaviour
             return;
         }
 
-        JsonDataStruct data = new JsonDataStruct();
-        data = JsonUtility.FromJson<JsonDataStruct>(missionTextAssets[mission - 1].ToString());
+        JsonDataStruct data = JsonUtility.FromJson<JsonDataStruct>(missionTextAssets[mission - 1].ToString());
 
         for (int i = 0; i < data.listTagsJson.Count; i++)
         {

@@ -30,7 +30,7 @@ public class MetrolObstacles : ObstacleController {
 	{
 		if(isActive)
 		{
-			bool onGroud = Physics2D.Raycast((Vector2)positionStartRay,Vector3.down,0.2f,layerMask);
+			bool onGroud = Physics2D.Raycast(positionStartRay,Vector3.down,0.2f,layerMask);
 			// No ground within 0.2 kills the obstacle. isActive stops repeat kills.
 			if(!onGroud)
 			{

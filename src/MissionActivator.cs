@@ -112,7 +112,6 @@ public class MissionActivator : MonoBehaviour, IListener
 		}
 		//Sort stages by position: the stack pops the stage with the smallest x first.
 		stackStageSpawnEnemys = new Stack<StageEnemy>();
-		listStageSpawnEnemys = new List<StageEnemy>();
 		listStageSpawnEnemys = FindObjectsOfType<StageEnemy>().ToList();
 		while (listStageSpawnEnemys.Count > 0)
 		{

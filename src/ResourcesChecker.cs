@@ -37,8 +37,7 @@ public class ResourcesChecker : MonoBehaviour
 			nameSprite = spriteRender.gameObject.name;
 		}
 
-		Sprite spriteReturn;
-		spriteReturn = Array.Find (instance.resourceSprites, (item) => item.name == nameSprite);
+		Sprite spriteReturn = Array.Find (instance.resourceSprites, (item) => item.name == nameSprite);
 
 		if (spriteReturn == null) {
 			spriteReturn = Array.Find (instance.resourceSprites, (item) => item.name == spriteRender.gameObject.name);
@@ -63,8 +62,7 @@ public class ResourcesChecker : MonoBehaviour
 			nameSprite = spriteRender.gameObject.name;
 		}
 
-		Sprite spriteReturn;
-		spriteReturn = Array.Find (instance.resourceSprites, (item) => item.name == nameSprite);
+		Sprite spriteReturn = Array.Find (instance.resourceSprites, (item) => item.name == nameSprite);
 		if (originalSprite != spriteReturn) {
 			return false;
 		} else {

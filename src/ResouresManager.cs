@@ -33,7 +33,6 @@ public class ResouresManager : MonoBehaviour {
 		// destroyed first.
 		if(currentMap == Map.None)
 		{
-			housePrefabs= new List<GameObject>();
 			housePrefabs = Resources.LoadAll<GameObject>(pathObjectWalls+"/"+newMap.ToString()).ToList();
 		}
 		else

@@ -47,7 +47,7 @@ public class UIHealthController : MonoBehaviour
     private IEnumerator WaitForChangeHealth(float currentHealth)
     {
         // Moves at most 1 unit of scale per second, so emptying a full bar takes about a second.
-        while (tranform.localScale.x != currentHealth/(float) maxHealth)
+        while (tranform.localScale.x != currentHealth/maxHealth)
         {
             tranform.localScale = Vector3.MoveTowards(tranform.localScale, new Vector3(currentHealth/maxHealth, 1, 1), Time.deltaTime);
             yield return null;

@@ -17,12 +17,8 @@ public class UIShopController : MonoBehaviour,IListener {
     void Awake()
     {
         anim=GetComponent<Animator>();
-        UpgradeElement[] newUpgrEles=GetComponentsInChildren<UpgradeElement>(true);
-        upgrEles=new UpgradeElement[newUpgrEles.Length];
-        upgrEles=newUpgrEles;
-        BuyElement[] newBuyEles=GetComponentsInChildren<BuyElement>(true);
-        buyEles=new BuyElement[newUpgrEles.Length];
-        buyEles=newBuyEles;
+        upgrEles=GetComponentsInChildren<UpgradeElement>(true);
+        buyEles=GetComponentsInChildren<BuyElement>(true);
         EventGame.Instance.AddListener(EVENT_TYPE.BUY_PENDING,this);
     }
 
