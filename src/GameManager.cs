@@ -156,7 +156,7 @@ public class GameManager : MonoBehaviour, IListener
     }
 
     /// <summary>
-    /// A second instance destroys the first instance's object, not itself. The camera range is
+    /// A second instance destroys itself and the first one is kept. The camera range is
     /// recomputed on every Awake.
     /// </summary>
     private void Awake()
